@@ -1,0 +1,9 @@
+public abstract class ElementSimpleAbstract : ElementColorableAbstract, IElementMovable
+{
+    public ElementSimpleAbstract(ElementType type): base(type)
+    {
+        
+    }
+
+    
+}

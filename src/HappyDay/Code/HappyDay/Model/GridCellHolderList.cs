@@ -1,0 +1,7 @@
+/// <summary>
+/// Grid cell holder list.
+/// </summary>
+public class GridCellHolderList : System.Collections.Generic.List<CellHolder>
+{
+
+}

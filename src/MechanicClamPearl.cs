@@ -1,0 +1,7 @@
+public sealed class MechanicClamPearl : MechanicSpreadableAbstract
+{
+    public MechanicClamPearl() : base(ElementType.CLAM, ElementType.CLAM_PEARL)
+    {
+    }
+
+}

@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using System.Linq;
+
+public abstract class MechanicSinker : MechanicSpawnableAbstract
+{
+    public MechanicSinker(ElementType elementType) :
+        base(elementType, SpawningBorder.TOP)
+    {
+    }
+
+    public override void clear()
+    {
+        ElementList quitElements = new ElementList();
+
+        foreach (IElement sinker in Elements)
+        {
+            if (canClear(sinker))
+            {
+                quitElements.Add(sinker);
+            }
+        }
+
+        if (0 < quitElements.Count)
+        {
+            retain();
+
+            List<IElement>  updatedElements = Elements.Except(quitElements).ToList<IElement>();
+
+            Elements.Clear();
+            Elements.AddRange(updatedElements);
+
+            quitElements.ForEach(e => e.clear());
+        }
+    }
+
+    public override bool canClear(IElement element)
+    {
+        bool retval = false;
+
+        if (base.canClear(element) && grid.ContainsElement(element))
+        {
+            bool isSingle = false;
+            int i = element.RC.row + 1;
+
+            for (; !isSingle && i < grid.RowCount; ++i)
+                isSingle = grid[i, element.RC.column] != null;
+
+            retval = !isSingle;
+        }
+
+        return retval;
+    }
+}

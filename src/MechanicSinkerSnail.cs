@@ -1,0 +1,6 @@
+public sealed class MechanicSinkerSnail : MechanicSinker 
+{
+    public MechanicSinkerSnail() : base(ElementType.SINKER_SNAIL)
+    {
+    }
+}

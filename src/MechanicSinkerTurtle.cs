@@ -1,0 +1,6 @@
+public sealed class MechanicSinkerTurtle : MechanicSinker
+{
+    public MechanicSinkerTurtle() : base(ElementType.SINKER_TURTLE)
+    {
+    }
+}

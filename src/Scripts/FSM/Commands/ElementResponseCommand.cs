@@ -1,0 +1,7 @@
+public sealed class ElementResponseCommand : MatchGameCommand
+{
+    public void SetElementActionComplete(Token elementToken)
+    {
+        grid.SetElementActionComplete(elementToken);
+    }
+}

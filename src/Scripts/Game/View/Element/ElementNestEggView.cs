@@ -1,0 +1,11 @@
+using UnityEngine;
+using DG.Tweening;
+using JsonFx.Json;
+
+public sealed class ElementNestEggView : ElementViewAbstract
+{
+    public ElementNestEggView() : base()
+    {
+    }
+    
+}

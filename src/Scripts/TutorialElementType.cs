@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class TutorialElementType : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using TMPro;
+
+public sealed class HDLevelRewardPanel : MonoBehaviour
+{
+    [SerializeField]
+    private TextMeshProUGUI note;
+
+    private LevelReward levelReward;
+
+    public void SelLevelReward(LevelReward theLevelReward)
+    {
+        levelReward = theLevelReward;
+        note.SetText(string.Format("Level {0}", levelReward.targetLevel));
+    }
+}

@@ -1,0 +1,31 @@
+using TMPro;
+using UnityEngine;
+using strange.extensions.mediation.impl;
+
+public class HDPlayerPlayLevelView : MonoBehaviour
+{
+
+    [SerializeField]
+    private TextMeshProUGUI levelText;
+
+    [Inject]
+    public Player player { get; set; }
+
+
+    private int currentLevel;
+
+    public void Awake()
+    {
+        SetLevelText((int)(player.LevelNumber));
+    }
+
+    public void SetLevelText(int value)
+    {
+        currentLevel = value;
+        if (levelText != null)
+        {
+            levelText.text = currentLevel.ToString();
+        }
+    }
+
+}
