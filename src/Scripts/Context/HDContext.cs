@@ -127,7 +127,8 @@ public class HDContext : MVCSContext
 	{
 		if(Context.firstContext == this)
 		{
-			injectionBinder.Bind<IElement>().To<ET>().ToName(elementType).CrossContext();
+			var binding = injectionBinder.Bind<IElement>().To<ET>().ToName(elementType).CrossContext();
+			if(boosterType.HasValue) binding.ToName(boosterType.Value);
 		}
 	}
 	

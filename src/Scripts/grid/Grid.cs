@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using strange.extensions.command.impl;
 using UnityEngine;
-using badger.time;
 using strange.extensions.injector;
 
 public sealed class Grid{

@@ -42,7 +42,7 @@ public sealed class ElementBombFlyerView : ElementBombView
 		initialRocketshipRotation = rocketship.localRotation;
 	}
 
-	public override void init(ElementData elementData = null)
+	public override void init(ElementData elementData = default(ElementData))
 	{
 		if (explosionSkeleton != null)
 		{

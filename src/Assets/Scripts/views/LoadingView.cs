@@ -1,4 +1,3 @@
-using UI.Extension;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;

@@ -1,4 +1,3 @@
-using Torvobex.Basic;
 
 public class HandBoosterSubject: ObservationSubject
 {

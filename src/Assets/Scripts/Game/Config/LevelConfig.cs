@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Torvobex.Basic;
 using System.Text.RegularExpressions;
 using System.IO;
-using Match3.Common;
 using UnityEngine;
 
 public sealed class LevelConfig

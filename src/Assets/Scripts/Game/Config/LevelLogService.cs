@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.IO;
 using System.Linq;
-using Match3.Common;
 
 public sealed class LevelLogService
 {

@@ -79,7 +79,8 @@ public class StatsManager
         SET_ITEM_7 = 12,
         SET_ITEM_8 = 13,
         SET_ITEM_9 = 14,
-        SET_ITEM_10 = 15
+        SET_ITEM_10 = 15,
+        CONVERSION_START_ROOM_1 = SET_ITEM_2
     }
 
     public StatsManager()

@@ -6,7 +6,6 @@ using System.Linq;
 using UnityEngine;
 using DG.Tweening;
 using strange.extensions.mediation.impl;
-using Assets.scripts.API.Utils.Extensions;
 
 [RequireComponent(typeof(RectTransform))]
 public sealed class GridView : View

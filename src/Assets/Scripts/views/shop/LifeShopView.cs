@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DoozyUI;
 using TMPro;
 using strange.extensions.mediation.impl;
 using Facebook.Unity;

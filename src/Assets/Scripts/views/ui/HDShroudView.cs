@@ -58,7 +58,7 @@ public sealed class HDShroudView: MonoBehaviour
 
 
 
-	public static void FadeOut(TweenCallback onComplete)
+	public static void FadeOut(TweenCallback onComplete = null)
 	{
 		if (instance != null)
 		{

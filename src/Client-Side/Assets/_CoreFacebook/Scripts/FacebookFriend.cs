@@ -1,7 +1,5 @@
-using Stores;
 using System;
 using System.Collections.Generic;
-using JsonFx.Json;
 using Facebook.Unity;
 using UnityEngine;
 using DG.Tweening;

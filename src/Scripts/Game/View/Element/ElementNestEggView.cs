@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using JsonFx.Json;
 
 public sealed class ElementNestEggView : ElementViewAbstract
 {

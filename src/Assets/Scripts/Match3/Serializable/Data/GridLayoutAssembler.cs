@@ -1,7 +1,6 @@
 using System;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
-using Match3;
 
 public sealed class GridLayoutAssembler : ElementVisitorInterface
 {

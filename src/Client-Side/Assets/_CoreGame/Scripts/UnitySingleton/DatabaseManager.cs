@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using JsonFx.Json;
 using System;
 using System.Security.Cryptography;
 using UnityEngine.Networking;

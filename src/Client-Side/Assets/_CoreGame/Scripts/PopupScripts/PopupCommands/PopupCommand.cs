@@ -69,7 +69,7 @@ public class PopupCommand : ObservationSubject
 			}
 			else if (val is LifeShopView)
 			{
-				(val as LifeShopView).Show(Mathf.Max(5 - base.player.Lives, 0));
+				(val as LifeShopView).Show(Mathf.Max(5 - player.Lives, 0));
 			}
 			else if (val is PreBoosterShopView)
 			{

@@ -1,0 +1,5 @@
+public enum EState
+{
+    NONE,
+    CLEARING,
+}

@@ -1,0 +1,6 @@
+public interface IBoostable
+{
+    BoosterType BoosterType { get; }
+
+    void activate(object activator = null, CellRC? rc = null);
+}

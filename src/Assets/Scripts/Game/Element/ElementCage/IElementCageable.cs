@@ -1,0 +1,6 @@
+public interface IElementCageable
+{
+    IElement getProtegee();
+
+    void setProtegee(IElement protegee);
+}

@@ -1,0 +1,4 @@
+public interface IElementColorable
+{
+    ElementColor Color { get; set; }
+}

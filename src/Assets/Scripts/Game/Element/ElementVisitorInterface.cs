@@ -1,0 +1,4 @@
+public interface ElementVisitorInterface
+{
+    void VisitElement(IElement element);
+}

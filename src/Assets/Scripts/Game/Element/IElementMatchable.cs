@@ -1,0 +1,4 @@
+public interface IElementMatchable
+{
+    IElement Matches(IElement pattern);
+}

@@ -1,0 +1,6 @@
+public interface IElementResistible
+{
+    void initCharge(int value);
+
+    int GetCharge();
+}

@@ -1,0 +1,6 @@
+public enum GoalViewType
+{
+    BASKET,
+    HUNTER,
+    SIGN,
+}

@@ -1,0 +1,24 @@
+/// <summary>
+/// Every popup that the game opens; PopupCommand loads the popup's prefab from prefab/popups/NAME.
+/// </summary>
+public enum PopupType
+{
+	COIN_QUEST_CONGRATS,
+	GEM_SHOP,
+	HD_LEVEL_REWARD,
+	HD_LEVEL_REWARD_ABOUT,
+	HD_ROOM_COMPLETE,
+	LEVEL_COMPLETED,
+	LEVEL_COMPLETED_HARD,
+	LEVEL_DETAIL,
+	LIFE_SHOP,
+	NEW_BOOSTER_SHOP,
+	NO_MORE_AVAILABLE_SHUFFLES,
+	OUT_OF_MOVES,
+	PRE_BOOSTER_SHOP,
+	PURCHASE_CONGRATS,
+	PURCHASE_FAILED,
+	QUIT_LEVEL,
+	RATE_US,
+	ROOM_LIST
+}

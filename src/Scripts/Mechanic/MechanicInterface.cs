@@ -1,0 +1,4 @@
+public interface MechanicInterface
+{
+	void release();
+}

@@ -1,0 +1,5 @@
+public enum SpawningBorder
+{
+	TOP,
+	BOTTOM,
+}

@@ -1,0 +1,5 @@
+public struct LevelObjectiveData
+{
+	public ObjectiveType objectiveType;
+	public GoalData[] goals;
+}

@@ -1,0 +1,6 @@
+public interface IPlayerAsset
+{
+	int Amount { get; }
+
+	void increase(int value);
+}

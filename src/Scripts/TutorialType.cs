@@ -1,0 +1,6 @@
+public enum TutorialType
+{
+	NONE,
+	HIGHLIGHT,
+	SWIPE
+}

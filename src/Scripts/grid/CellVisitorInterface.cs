@@ -1,0 +1,4 @@
+public interface CellVisitorInterface
+{
+	void VisitCell(Grid.Cell cell);
+}

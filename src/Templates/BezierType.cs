@@ -1,0 +1,7 @@
+public enum BezierType
+{
+    QUADRATIC,
+    CUBIC,
+    HIGHER_ORDER,
+    FIREFLY,
+}

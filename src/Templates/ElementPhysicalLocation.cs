@@ -1,0 +1,5 @@
+public enum ElementPhysicalLocation
+{
+    GROUND,
+    AIR,
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public struct Reward
+{
+	public int gems;
+	public int boosters;
+}

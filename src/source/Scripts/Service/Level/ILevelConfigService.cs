@@ -1,0 +1,6 @@
+using System;
+
+public interface ILevelConfigService {
+    void request();
+    void onComplete(Action onCompleteAction);
+}

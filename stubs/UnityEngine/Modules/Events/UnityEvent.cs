@@ -1,0 +1,72 @@
+// Stand-in for Unity's UnityEngine.Events (UnityAction, UnityEvent): only what the game calls. No editor wiring exists, so there are no persistent listeners.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
+
+	public abstract class UnityEventBase
+	{
+		public int GetPersistentEventCount()
+		{
+			return 0;
+		}
+	}
+
+	public class UnityEvent : UnityEventBase
+	{
+		readonly List<UnityAction> listeners = new List<UnityAction>();
+
+		public void AddListener(UnityAction call)
+		{
+			listeners.Add(call);
+		}
+
+		public void RemoveListener(UnityAction call)
+		{
+			listeners.Remove(call);
+		}
+
+		public void RemoveAllListeners()
+		{
+			listeners.Clear();
+		}
+
+		public void Invoke()
+		{
+			foreach (UnityAction call in listeners.ToArray())
+			{
+				call();
+			}
+		}
+	}
+
+	public abstract class UnityEvent<T0> : UnityEventBase
+	{
+		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+
+		public void AddListener(UnityAction<T0> call)
+		{
+			listeners.Add(call);
+		}
+
+		public void RemoveListener(UnityAction<T0> call)
+		{
+			listeners.Remove(call);
+		}
+
+		public void RemoveAllListeners()
+		{
+			listeners.Clear();
+		}
+
+		public void Invoke(T0 arg0)
+		{
+			foreach (UnityAction<T0> call in listeners.ToArray())
+			{
+				call(arg0);
+			}
+		}
+	}
+}

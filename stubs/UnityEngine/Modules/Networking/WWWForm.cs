@@ -1,0 +1,26 @@
+// Stand-in for Unity's UnityEngine.WWWForm: only what the game calls. Sent as application/x-www-form-urlencoded.
+using System.Collections.Generic;
+using System.Net.Http;
+
+namespace UnityEngine
+{
+	public class WWWForm
+	{
+		readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+
+		public void AddField(string fieldName, string value)
+		{
+			fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
+		}
+
+		public void AddField(string fieldName, int i)
+		{
+			AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		}
+
+		internal HttpContent ToContent()
+		{
+			return new FormUrlEncodedContent(fields);
+		}
+	}
+}
