@@ -6,7 +6,7 @@ using strange.extensions.pool.impl;
 
 public sealed class MatchGameContext : HDContext
 {
-    public int defaultLevel = 1;
+    public static int defaultLevel = 1;
 
     public MatchGameContext(MonoBehaviour view)
         : base(view)
@@ -21,6 +21,7 @@ public sealed class MatchGameContext : HDContext
     public override void Launch()
     {
         base.Launch();
+        if (Context.firstContext == this) injectionBinder.GetInstance<Player>().LevelNumber = (LevelNumber)defaultLevel;
 
         LevelStartCommand levelStartCommand = injectionBinder.GetInstance<LevelStartCommand>();
         levelStartCommand.Execute();

@@ -937,6 +937,7 @@ public sealed class Grid{
     {
         if (SetCombinationActive(matches))
         {
+            scoreMeter.score(matches);
             // Log as activity against the grid
             ElementActivity elementActivity = elementActivityList.Create("Matches");
             ElementActivity cellActivity = elementActivityList.Create("Matches Cause");

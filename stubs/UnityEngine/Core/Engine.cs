@@ -137,6 +137,14 @@ namespace UnityEngine
 						Life.Start(behaviour);
 					}
 				}
+				// one fixed step a frame
+				foreach (MonoBehaviour behaviour in living.ToArray())
+				{
+					if (behaviour.started && Runs(behaviour))
+					{
+						Life.Call(behaviour, "FixedUpdate");
+					}
+				}
 				foreach (MonoBehaviour behaviour in living.ToArray())
 				{
 					if (behaviour.started && Runs(behaviour))
@@ -181,7 +189,7 @@ namespace UnityEngine
 			return !behaviour.destroyed && behaviour.enabledFlag && behaviour.gameObjectRef.activeInHierarchy;
 		}
 
-		// Unloads everything and forgets registrations, time, input and the PlayerPrefs cache (for tests).
+		// Unloads everything and forgets registrations, time, input, the random sequence and the PlayerPrefs cache (for tests).
 		public static void Reset()
 		{
 			foreach (SceneData scene in loadedScenes.ToArray())
@@ -215,6 +223,7 @@ namespace UnityEngine
 			Time.time = 0f;
 			Time.deltaTime = 0f;
 			PlayerPrefs.ClearCache();
+			Random.Reset();
 			Input.Clear();
 			QuitRequested = false;
 			Log.Clear();

@@ -23,6 +23,12 @@ namespace UnityEngine
 			}
 		}
 
+		// Engine.Reset starts the sequence again from the seed.
+		internal static void Reset()
+		{
+			generator = null;
+		}
+
 		// min inclusive, max exclusive (min when the range is empty)
 		public static int Range(int min, int max)
 		{

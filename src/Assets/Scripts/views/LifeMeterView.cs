@@ -47,6 +47,7 @@ public sealed class LifeMeterView : View, ObserverInterface
 		base.Start();
 
 		SetTimeText();
+		((ObserverInterface)this).Update(playerLifeTimer);
 	}
 
 	protected override void OnDestroy()

@@ -10,6 +10,7 @@ public sealed class LevelReplayCommand : MatchGameCommand {
 	public		override	void	Execute() {
 		Scene scene = SceneManager.GetActiveScene() ;
 		if(scene.name == "match-game") {
+			HDGlobal.LevelConfig.Load( HDGlobal.LevelConfig.Data.levelNumber, player.GetTestGroup() ) ;
 			SceneManager.sceneUnloaded += onSceneUnloaded ;
 			SceneManager.UnloadSceneAsync( scene ) ;
 		}

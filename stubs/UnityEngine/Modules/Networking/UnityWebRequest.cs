@@ -13,7 +13,8 @@ namespace UnityEngine.Networking
 		public string text => System.Text.Encoding.UTF8.GetString(data);
 	}
 
-	// What Send() returns: a coroutine waits on it until the request is done.
+	// What Send() returns: a coroutine waits on it until the request is done. Time is simulated, so the frame that polls it
+	// waits for the answer: the coroutine goes on the frame after, however long the answer took on the clock.
 	public class UnityWebRequestAsyncOperation : CustomYieldInstruction
 	{
 		readonly UnityWebRequest request;
@@ -23,7 +24,7 @@ namespace UnityEngine.Networking
 			this.request = request;
 		}
 
-		public override bool keepWaiting => !request.isDone;
+		public override bool keepWaiting => !request.WaitDone();
 	}
 
 	public class UnityWebRequest : IDisposable
@@ -92,6 +93,15 @@ namespace UnityEngine.Networking
 				}
 				return done;
 			}
+		}
+
+		internal bool WaitDone()
+		{
+			if (task != null)
+			{
+				task.Wait();
+			}
+			return isDone;
 		}
 
 		public UnityWebRequestAsyncOperation Send()

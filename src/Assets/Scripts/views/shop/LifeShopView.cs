@@ -95,7 +95,13 @@ public class LifeShopView : PopupView
     {
         if (Facebook.Unity.FB.IsLoggedIn == true)
         {
-            facebookManager.GetSelfID(null,null);
+            facebookManager.GetSelfID(() =>
+            {
+                facebookManager.LoadFacebookFriends();
+                facebookManager.GetAppRequests();
+                StartCoroutine(databaseManager.LoadSelfLevelScore());
+                StartCoroutine(databaseManager.LoadServerCommands());
+            }, null);
 
             if (amount == 0)
             {

@@ -5,6 +5,7 @@ public class LevelDetailView : PopupView
 {
 	public TextMeshProUGUI txtLevel;
 	public TextMeshProUGUI txtMoves;
+	public FriendScoreSectionView friendScoreSectionView;
 
 	[Inject]
 	public LevelRequestCommand levelRequestCommand { get; set; }
@@ -13,6 +14,7 @@ public class LevelDetailView : PopupView
 	{
 		txtLevel.text = "Level " + (int)player.LevelNumber;
 		txtMoves.text = HDGlobal.LevelConfig.Data.moves.ToString();
+		friendScoreSectionView.Init(player.LevelNumber, player.GetScore(player.LevelNumber));
 
 		// the pre-level boosters open at their unlock level
 		if (!withBoosters || (int)player.LevelNumber < ViewConstant.PRE_LEVEL_BOOSTER_UNLOCK_LEVEL)

@@ -834,6 +834,7 @@ public sealed class HDRoomRoot : strange.extensions.context.impl.ContextView, Ob
         
         playerLife.Attach(this);
         playerGems.Attach(this);
+        player.RefreshLife(true);
 
         if (tutorial.GetActive())
         {
