@@ -100,6 +100,9 @@ public static class Start
 	}
 
 	// A button press: calls TYPE.METHOD [ARG] on the active object of that type, as the editor's wiring would.
+	// TYPE is a game type or a UnityEngine.UI one (Toggle.Press presses a toggle). For a method that takes no argument, ARG picks
+	// one of several active objects: its index among them (creation order), its name, or the value of one of its enum properties
+	// (e.g. a HandBoosterAssetView's BoosterType HUMMER).
 	public static void Click(string target, string arg)
 	{
 		int dot = target.LastIndexOf('.');
@@ -109,11 +112,21 @@ public static class Start
 		}
 		string typeName = target.Substring(0, dot);
 		string methodName = target.Substring(dot + 1);
-		Type type = typeof(HDRoomRoot).Assembly.GetType(typeName) ?? throw new ArgumentException("no type " + typeName);
+		Type type = typeof(HDRoomRoot).Assembly.GetType(typeName) ?? typeof(UnityEngine.UI.Toggle).Assembly.GetType("UnityEngine.UI." + typeName)
+			?? throw new ArgumentException("no type " + typeName);
 		UnityEngine.Object view = ActiveObjects(type).LastOrDefault() ?? throw new InvalidOperationException("no active " + typeName);
-		MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
-			.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == (arg == null ? 0 : 1))
+		MethodInfo[] methods = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Where(m => m.Name == methodName).ToArray();
+		MethodInfo method = methods.FirstOrDefault(m => m.GetParameters().Length == (arg == null ? 0 : 1))
+			?? methods.FirstOrDefault(m => m.GetParameters().Length == 0)
 			?? throw new ArgumentException("no method " + target + (arg == null ? "()" : "(arg)"));
+		if (arg != null && method.GetParameters().Length == 0)
+		{
+			view = (int.TryParse(arg, out int index) ? ActiveObjects(type).ElementAtOrDefault(index)
+				: ActiveObjects(type).FirstOrDefault(o => o.name == arg || type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
+					.Any(p => p.PropertyType.IsEnum && p.GetValue(o).ToString() == arg)))
+				?? throw new InvalidOperationException("no active " + typeName + " " + arg);
+			arg = null;
+		}
 		object[] parameters = null;
 		if (arg != null)
 		{

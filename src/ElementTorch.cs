@@ -35,6 +35,8 @@ public sealed class ElementTorch : ElementChargeableAbstract
             retval = base.resist(activator);
             mechanic.retain();
         }
+        else
+            SetActionComplete();
 
         return retval;
     }

@@ -13,7 +13,7 @@ public sealed class MechanicCalendar : MechanicElementAbstract
     {
         base.onRelease ();
 
-        Elements.ForEach (e => e.clear());
+        new ElementList(Elements).ForEach (e => e.clear());
     }
 
     public override bool canClear(IElement element)

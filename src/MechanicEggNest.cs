@@ -53,10 +53,10 @@ public sealed class MechanicEggNest : MechanicSpawnableAbstract
 
                         Elements.RemoveAt(i);
 
-                        element.clear();
-
                         if (underNest != null)
                             underNest.CatchEgg(element);
+
+                        element.clear();
                     }
                     else
                     {
@@ -95,6 +95,7 @@ public sealed class MechanicEggNest : MechanicSpawnableAbstract
                 if (nest != null && nest.GetCharge() == nest.MaxCharge)
                 {
                     nestsToRemove.RemoveAt(i);
+                    nest.SetElementActive();
                     nest.clear();
                 }
                 else

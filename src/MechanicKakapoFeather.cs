@@ -75,7 +75,7 @@ public sealed class MechanicKakapoFeather : MechanicSpawnableAbstract
 
         if (0 < quitElements.Count)
         {
-            quitElements.ForEach(e => e.clear());
+            quitElements.ForEach(e => { e.SetElementActive(); e.clear(); });
             quitElements.Clear();
         }
     }

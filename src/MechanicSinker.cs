@@ -29,7 +29,7 @@ public abstract class MechanicSinker : MechanicSpawnableAbstract
             Elements.Clear();
             Elements.AddRange(updatedElements);
 
-            quitElements.ForEach(e => e.clear());
+            quitElements.ForEach(e => { e.SetElementActive(); e.clear(); });
         }
     }
 

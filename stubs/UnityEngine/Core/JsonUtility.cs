@@ -13,6 +13,7 @@ namespace UnityEngine
 		static readonly JsonSerializerOptions options = new JsonSerializerOptions
 		{
 			IncludeFields = true,
+			Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping,
 			NumberHandling = JsonNumberHandling.AllowReadingFromString | JsonNumberHandling.AllowNamedFloatingPointLiterals,
 			TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { UnityRules } },
 		};

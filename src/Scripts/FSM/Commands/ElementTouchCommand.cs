@@ -126,7 +126,7 @@ public sealed class ElementTouchCommand : UserTurnCommand, ObserverInterface
                 this.player.turnAttemptCount++;
                 if(Application.platform != RuntimePlatform.IPhonePlayer || Application.platform != RuntimePlatform.Android)
                 {
-                    this.levelLogService.logBoosterActivationByTap(boosterActivator);
+                    this.levelLogService.logBoosterActivationByTap(tapElement as IBoostable);
                 }
 
                 if (activator != null)

@@ -1,4 +1,5 @@
-// Stand-in for Unity's UnityEngine.Events (UnityAction, UnityEvent): only what the game calls. No editor wiring exists, so there are no persistent listeners.
+// Stand-in for Unity's UnityEngine.Events (UnityAction, UnityEvent): only what the game calls. The editor's wiring (persistent listeners)
+// exists only where a scene builder adds it as the scene file would hold it (AddPersistentListener, stand-in only).
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -8,15 +9,25 @@ namespace UnityEngine.Events
 
 	public abstract class UnityEventBase
 	{
+		protected int persistentEventCount;
+
 		public int GetPersistentEventCount()
 		{
-			return 0;
+			return persistentEventCount;
 		}
 	}
 
 	public class UnityEvent : UnityEventBase
 	{
+		readonly List<UnityAction> persistentListeners = new List<UnityAction>();
 		readonly List<UnityAction> listeners = new List<UnityAction>();
+
+		// Stand-in only: a listener set in the editor, added by a scene builder; RemoveAllListeners keeps it.
+		public void AddPersistentListener(UnityAction call)
+		{
+			persistentListeners.Add(call);
+			persistentEventCount++;
+		}
 
 		public void AddListener(UnityAction call)
 		{
@@ -35,6 +46,10 @@ namespace UnityEngine.Events
 
 		public void Invoke()
 		{
+			foreach (UnityAction call in persistentListeners.ToArray())
+			{
+				call();
+			}
 			foreach (UnityAction call in listeners.ToArray())
 			{
 				call();

@@ -20,7 +20,7 @@ public sealed class ElementCalendar: ElementAbstract
 
     public override void clear(bool visible = true)
     {
-        if (mechanic.canClear(this)) { base.clear(visible); }
+        if (mechanic.canClear(this)) { SetElementActive(); base.clear(visible); }
     }
 
     public override void OnRemoveComplete()

@@ -52,6 +52,7 @@ public class ElementChargingCrystal: ElementChargeableAbstract, IElementColorabl
         else
         {
             retain();
+            SetActionComplete();
             boosterCommand.activate(boosterSquare as IBoostable, this);
             success = false;
         }

@@ -16,6 +16,7 @@ public sealed class ElementEgg: ElementAbstract, IElementMovable
 
     public override void clear(bool visible = true)
     {
-        if (!mechanic.Contains(this)) { base.clear(visible); }
+        if (!mechanic.Contains(this)) { SetElementActive(); base.clear(visible); }
+        else { SetActionComplete(); }
     }
 }

@@ -39,6 +39,10 @@ public class ElementEggNest: ElementChargeableAbstract
                 }
             }
         }
+        else
+        {
+            CompleteChange();
+        }
 
         return success;
     }

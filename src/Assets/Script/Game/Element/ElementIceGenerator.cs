@@ -14,6 +14,7 @@ public sealed class ElementIceGenerator: ElementChargeableAbstract
     protected override bool resist(IElement activator)
     {
         mechanic.RetainIce();
+        CompleteChange();
         return true;
     }
 }

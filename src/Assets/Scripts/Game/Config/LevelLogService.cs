@@ -40,6 +40,7 @@ public sealed class LevelLogService
     {
       
         this.gridLayoutAssembler = new GridLayoutAssembler(this.grid);
+        this.OutputStream = new StreamWriter(Path.Combine(Application.persistentDataPath, ViewConstant.LOG_FILENAME), true);
     }
 
 

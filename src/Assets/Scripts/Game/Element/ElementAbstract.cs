@@ -98,7 +98,7 @@ public abstract class ElementAbstract :IElement{
     public virtual void clear(bool visible = true)
     {
 		if (SetState(EState.CLEARING)) {
-            if (Layer != ElementLayer.TOP)
+            if (Layer == ElementLayer.TOP)
             {
                 grid.HitCell(new CellHolder(RC, ElementLayer.SUBSTATE), this);
             }

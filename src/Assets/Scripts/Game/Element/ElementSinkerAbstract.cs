@@ -15,6 +15,7 @@ public abstract class ElementSinkerAbstract : ElementAbstract, IElementMovable
     {
         if(mechanic.Contains(this))
         {
+            SetActionComplete();
             return;
         }
 

@@ -36,6 +36,7 @@ public abstract class ElementSpreadableAbstract : ElementChargeableAbstract
                 retain();
             }
         }
+        if (Retain) { SetActionComplete(); }
         return true;
     }
 

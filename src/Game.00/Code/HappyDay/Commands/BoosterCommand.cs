@@ -210,7 +210,7 @@ public class BoosterCommand : MatchGameCommand {
 
 		viewInterface.StripeEffect(epicenter, 45f);
 		viewInterface.StripeEffect(epicenter, 135f);
-		viewInterface.SquareBombEffect(epicenter, (ElementColor) grid.getTopElement(epicenter).toElementData().color);
+		viewInterface.SquareBombEffect(epicenter, (ElementColor)(booster as IElement).toElementData().color);
 
 	}
 

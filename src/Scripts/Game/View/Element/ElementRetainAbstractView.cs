@@ -32,6 +32,7 @@ public abstract class ElementRetainAbstractView : ElementViewAbstract
         {
             element.transform.SetParent(transform.parent);
             element.UpdateLocation(Holder);
+            gridView.SetElementActionComplete(element.Token);
         }
 
         base.startDestroying();

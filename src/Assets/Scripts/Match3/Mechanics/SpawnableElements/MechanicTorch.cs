@@ -16,7 +16,11 @@ public sealed class MechanicTorch : MechanicElementAbstract
         this.torchClearingIsEnabled = CheckAllTorchesAreBurning();
         if (torchClearingIsEnabled)
         {
-            Elements.ForEach(e => e.clear(true));
+            foreach (IElement e in Elements.ToArray())
+            {
+                e.SetElementActive();
+                e.clear(true);
+            }
         }
 
     }
