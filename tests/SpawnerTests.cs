@@ -145,6 +145,7 @@ public class SpawnerTests
 		Assert.Equal(new[] { (3, 1), (3, 2) }, Cells(ElementType.SPREADING_GRASS));
 		Assert.Equal(ElementType.SPIDER, Top(0, 2).Type);
 		Assert.Equal(new[] { (7, 3), (7, 4) }, Cells(ElementType.SPIDER_PLANK));
+		Assert.True(((ElementSpiderPlank)Top(7, 3)).ContainsSpider());
 		Start.Do("swap 3 3 2 3");
 		Assert.True(Cells(ElementType.SPREADING_GRASS).Count > 2);
 		Assert.Equal(Cells(ElementType.SPREADING_GRASS).Count, Goal(ElementType.SPREADING_GRASS).fact);
