@@ -34,7 +34,7 @@ namespace DG.Tweening
 
 		public static TweenerCore<float, float, FloatOptions> To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
 		{
-			var tweener = new TweenerCore<float, float, FloatOptions>(null, duration, new FloatValue(() => getter(), x => setter(x), endValue));
+			var tweener = new TweenerCore<float, float, FloatOptions>(null, duration, Lerp.Float(() => getter(), x => setter(x), endValue));
 			Add(tweener);
 			return tweener;
 		}

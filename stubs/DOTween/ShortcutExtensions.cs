@@ -8,57 +8,57 @@ namespace DG.Tweening
 	{
 		public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
 		{
-			return Make(target, duration, new Vector3Value(() => target.position, v => target.position = v, endValue, snapping));
+			return Make(target, duration, Lerp.Vector3(() => target.position, v => target.position = v, endValue));
 		}
 
 		public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
 		{
-			return Make(target, duration, new FloatValue(() => target.position.x, x =>
+			return Make(target, duration, Lerp.Float(() => target.position.x, x =>
 			{
 				Vector3 position = target.position;
 				position.x = x;
 				target.position = position;
-			}, endValue, snapping));
+			}, endValue));
 		}
 
 		public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
 		{
-			return Make(target, duration, new FloatValue(() => target.position.y, y =>
+			return Make(target, duration, Lerp.Float(() => target.position.y, y =>
 			{
 				Vector3 position = target.position;
 				position.y = y;
 				target.position = position;
-			}, endValue, snapping));
+			}, endValue));
 		}
 
 		public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
 		{
-			return Make(target, duration, new Vector3Value(() => target.localPosition, v => target.localPosition = v, endValue, snapping));
+			return Make(target, duration, Lerp.Vector3(() => target.localPosition, v => target.localPosition = v, endValue));
 		}
 
 		public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
 		{
-			return Make(target, duration, new FloatValue(() => target.localPosition.x, x =>
+			return Make(target, duration, Lerp.Float(() => target.localPosition.x, x =>
 			{
 				Vector3 position = target.localPosition;
 				position.x = x;
 				target.localPosition = position;
-			}, endValue, snapping));
+			}, endValue));
 		}
 
 		public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
 		{
-			return Make(target, duration, new FloatValue(() => target.localPosition.y, y =>
+			return Make(target, duration, Lerp.Float(() => target.localPosition.y, y =>
 			{
 				Vector3 position = target.localPosition;
 				position.y = y;
 				target.localPosition = position;
-			}, endValue, snapping));
+			}, endValue));
 		}
 
 		public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
 		{
-			return Make(target, duration, new Vector3Value(() => target.localScale, v => target.localScale = v, endValue));
+			return Make(target, duration, Lerp.Vector3(() => target.localScale, v => target.localScale = v, endValue));
 		}
 
 		public static Tweener DOScale(this Transform target, float endValue, float duration)
@@ -96,7 +96,7 @@ namespace DG.Tweening
 
 		public static Tweener DOColor(this Graphic target, Color endValue, float duration)
 		{
-			return Make(target, duration, new ColorValue(() => target.color, c => target.color = c, endValue));
+			return Make(target, duration, Lerp.Color(() => target.color, c => target.color = c, endValue));
 		}
 
 		// Kills the tweens made on this component (not those inside a sequence), completing them first if asked.

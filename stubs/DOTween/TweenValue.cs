@@ -14,20 +14,21 @@ namespace DG.Tweening
 		public abstract void Apply(double progress);
 	}
 
-	internal sealed class FloatValue : TweenValue
+	// A value moved straight from its start to its end (the game never asks for snapping).
+	internal sealed class LerpValue<T> : TweenValue
 	{
-		readonly Func<float> get;
-		readonly Action<float> set;
-		readonly float end;
-		readonly bool snapping;
-		float start;
+		readonly Func<T> get;
+		readonly Action<T> set;
+		readonly T end;
+		readonly Func<T, T, float, T> lerp;
+		T start;
 
-		public FloatValue(Func<float> get, Action<float> set, float end, bool snapping = false)
+		public LerpValue(Func<T> get, Action<T> set, T end, Func<T, T, float, T> lerp)
 		{
 			this.get = get;
 			this.set = set;
 			this.end = end;
-			this.snapping = snapping;
+			this.lerp = lerp;
 		}
 
 		public override void Capture()
@@ -37,65 +38,25 @@ namespace DG.Tweening
 
 		public override void Apply(double progress)
 		{
-			float value = progress == 1 ? end : (float)(start + (end - start) * progress);
-			set(snapping ? (float)Math.Round(value) : value);
+			set(progress == 1 ? end : lerp(start, end, (float)progress));
 		}
 	}
 
-	internal sealed class Vector3Value : TweenValue
+	internal static class Lerp
 	{
-		readonly Func<Vector3> get;
-		readonly Action<Vector3> set;
-		readonly Vector3 end;
-		readonly bool snapping;
-		Vector3 start;
-
-		public Vector3Value(Func<Vector3> get, Action<Vector3> set, Vector3 end, bool snapping = false)
+		public static TweenValue Float(Func<float> get, Action<float> set, float end)
 		{
-			this.get = get;
-			this.set = set;
-			this.end = end;
-			this.snapping = snapping;
+			return new LerpValue<float>(get, set, end, (a, b, t) => a + (b - a) * t);
 		}
 
-		public override void Capture()
+		public static TweenValue Vector3(Func<Vector3> get, Action<Vector3> set, Vector3 end)
 		{
-			start = get();
+			return new LerpValue<Vector3>(get, set, end, (a, b, t) => a + (b - a) * t);
 		}
 
-		public override void Apply(double progress)
+		public static TweenValue Color(Func<Color> get, Action<Color> set, Color end)
 		{
-			Vector3 value = progress == 1 ? end : start + (end - start) * (float)progress;
-			if (snapping)
-			{
-				value = new Vector3((float)Math.Round(value.x), (float)Math.Round(value.y), (float)Math.Round(value.z));
-			}
-			set(value);
-		}
-	}
-
-	internal sealed class ColorValue : TweenValue
-	{
-		readonly Func<Color> get;
-		readonly Action<Color> set;
-		readonly Color end;
-		Color start;
-
-		public ColorValue(Func<Color> get, Action<Color> set, Color end)
-		{
-			this.get = get;
-			this.set = set;
-			this.end = end;
-		}
-
-		public override void Capture()
-		{
-			start = get();
-		}
-
-		public override void Apply(double progress)
-		{
-			set(progress == 1 ? end : start + (end - start) * (float)progress);
+			return new LerpValue<Color>(get, set, end, (a, b, t) => a + (b - a) * t);
 		}
 	}
 
