@@ -64,6 +64,40 @@ public class HandBoosterTests
 		Assert.True(Start.Get<HandBoosterSelection>().IsEmpty);
 	}
 
+	// octopus and super colour are in the bar when the player holds some: the octopus clears the tapped column, the super colour
+	// every piece of the tapped colour, and each is counted down; with none left, its shop opens
+	[Fact]
+	public void OctopusClearsTheColumnAndSuperColourTheColourAndEachIsSpent()
+	{
+		Play.Boot(HDRoomRoot.SCENE);
+		Player player = Start.Get<Player>();
+		player.SetLastPlayedLevelNumber((LevelNumber)3);
+		player.IncreaseBoosterAsset(BoosterType.OCTOPUS);
+		player.IncreaseBoosterAsset(BoosterType.SUPER_COLOR);
+		Start.Do("click HDRoomRoot.OnLevelPlayClick");
+		Start.Do("click LevelDetailView.OnPlay");
+		Grid grid = Start.Get<Grid>();
+
+		Token[] column = Enumerable.Range(0, grid.RowCount).Select(row => grid.getElement(row, 2, ElementLayer.TOP).Token).ToArray();
+		Start.Do("click HandBoosterAssetView.OnSelect OCTOPUS");
+		Start.Do("tap 0 2");
+		Assert.All(column, token => Assert.Null(grid.getElement(token)));
+		Assert.Equal(0, Amount(BoosterType.OCTOPUS));
+
+		ElementColor color = ((IElementColorable)grid.getElement(1, 1, ElementLayer.TOP)).Color;
+		Token[] colored = Enumerable.Range(0, grid.RowCount * grid.ColumnCount).Select(i => grid.getElement(i / grid.ColumnCount, i % grid.ColumnCount, ElementLayer.TOP))
+			.Where(e => e is ElementSimpleAbstract && ((IElementColorable)e).Color == color).Select(e => e.Token).ToArray();
+		Start.Do("click HandBoosterAssetView.OnSelect SUPER_COLOR");
+		Start.Do("tap 1 1");
+		Assert.All(colored, token => Assert.Null(grid.getElement(token)));
+		Assert.Equal(0, Amount(BoosterType.SUPER_COLOR));
+		Assert.True(Start.Get<HandBoosterSelection>().IsEmpty);
+		Assert.Empty(Popups());
+
+		Start.Do("click HandBoosterAssetView.OnSelect SUPER_COLOR");
+		Assert.Equal(new[] { "NewBoosterShopView" }, Popups());
+	}
+
 	// the three pre-level boosters enabled in level 12's detail: five more moves, three stripes and two super colours on the board
 	[Fact]
 	public void PreLevelBoostersEnabledInTheLevelDetailAreAppliedWhenTheLevelStarts()

@@ -16,6 +16,7 @@ public sealed class BoosterOctopusView : BoosterAnimationViewAbstract
 
     protected override void Start()
     {
+        base.Start();
     }
 
     protected override void OnEnter(Vector3 elementLocalPosition)

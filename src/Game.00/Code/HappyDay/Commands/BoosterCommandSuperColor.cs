@@ -4,6 +4,7 @@ public sealed class BoosterCommandSuperColor : BoosterCommand
 {
 
 	[Inject] public ElementReplaceCommand elementReplaceCommand { get; set; }
+	[Inject] public HandBoosterSubject handBoosterSubject { get; set; }
 
 	/// <summary>
 	/// Activates the by boosters.
@@ -13,6 +14,9 @@ public sealed class BoosterCommandSuperColor : BoosterCommand
 	/// <param name="rc">Rc.</param>
 	public override void activate(IBoostable booster, IElement activator = null, CellRC? rc = null)
 	{
+		if (booster is IHandBooster) {
+			handBoosterSubject.SetBoosterType(booster.BoosterType, activator.RC);
+		}
         IBoostable activatorBooster = AssertBooster(activator);
         if (activatorBooster != null)
         {

@@ -267,6 +267,13 @@ public class LevelCSVConfigService : ILevelConfigService {
             HandBoosterAsset brushHandBoosterAsset = new HandBoosterAsset(currentCount, BoosterType.BRUSH);
             handBoosterAssets[brushHandBoosterAsset.HandBoosterType] = brushHandBoosterAsset;
         }
+
+        foreach (BoosterType boosterType in new BoosterType[] { BoosterType.OCTOPUS, BoosterType.SUPER_COLOR }) {
+            int currentCount = 0;
+            if (player.HasBoosterAsset(boosterType, out currentCount)) {
+                handBoosterAssets[boosterType] = new HandBoosterAsset(currentCount, boosterType);
+            }
+        }
     }
 
     private enum DataRowField {
