@@ -360,7 +360,7 @@ public class ElementTests
 		Use(BoosterType.BRUSH, 7, 2);
 		Assert.False(Start.Get<Grid>().ContainsElement(turtle));
 		Assert.Equal(1, Goal(ElementType.SINKER_TURTLE));
-		Assert.Equal(ElementType.SINKER_SNAIL, Top(0, 7).Type);
+		Assert.Equal(8, Find(ElementType.SINKER_SNAIL).RC.column);
 		Assert.True(Start.Get<Grid>().IsIdle());
 	}
 }

@@ -99,6 +99,17 @@ public class SpawnerTests
 		return cells;
 	}
 
+	// The cells left empty after the move.
+	private static List<(int, int)> Holes()
+	{
+		Grid grid = Start.Get<Grid>();
+		List<(int, int)> cells = new List<(int, int)>();
+		for (int row = 0; row < grid.RowCount; row++)
+			for (int column = 0; column < grid.ColumnCount; column++)
+				if (grid.hasCell(row, column) && grid[row, column] != null && Top(row, column) == null) cells.Add((row, column));
+		return cells;
+	}
+
 	private static void SkipTutorial()
 	{
 		for (int i = 0; i < 4 && UnityEngine.Object.FindObjectOfType<TutorialShroudGrid>() != null; i++)
@@ -137,7 +148,7 @@ public class SpawnerTests
 
 	// level 30's carpet, spider and planks, 104's ice generator, nest and egg, 120's clams, pearl, cactus and its flower and the
 	// geyser, 52's kakapo and feathers and 12's bee stand on their boards at the start; a carpet spreads under a match on it, a clam
-	// hit spreads pearls, the bee hit leaves honey, the kakapo at the top flies off for its goal
+	// hit spreads pearls, the bee hit leaves honey, a cleared feather raises the kakapo a cell and the board refills
 	[Fact]
 	public void SpawnersAndSpreadersStartOnTheirLevelsAndRunAfterTheMove()
 	{
@@ -168,8 +179,10 @@ public class SpawnerTests
 
 		Boot(52);
 		Assert.Equal(new[] { (2, 6), (3, 0) }, Cells(ElementType.KAKAPO_FEATHER));
-		Assert.Empty(Cells(ElementType.KAKAPO));
-		Assert.Equal(1, Goal(ElementType.KAKAPO).fact);
+		Assert.Equal(new[] { (7, 3) }, Cells(ElementType.KAKAPO));
+		Hammer(3, 0);
+		Assert.Equal(new[] { (6, 3) }, Cells(ElementType.KAKAPO));
+		Assert.Empty(Holes());
 
 		Boot(12);
 		Assert.Equal(ElementType.BEE, Top(0, 4).Type);

@@ -19,7 +19,7 @@ public sealed class ElementKakapoFeather: ElementSimpleAbstract
         if (mechanic.canClear(this))
         {
             IElement thatKakapo = mechanic.FindKakapo();
-            if (thatKakapo != null) { viewInterface.SetElementTarget(Token, thatKakapo.Token); }
+            if (thatKakapo != null) { viewInterface.SetElementTarget(Token, thatKakapo.Token); thatKakapo.SetElementActive(); viewInterface.onElementMoved(false); }
 
             base.clear(visible);
         }

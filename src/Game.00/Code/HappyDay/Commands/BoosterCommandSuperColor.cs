@@ -14,9 +14,10 @@ public sealed class BoosterCommandSuperColor : BoosterCommand
 	/// <param name="rc">Rc.</param>
 	public override void activate(IBoostable booster, IElement activator = null, CellRC? rc = null)
 	{
-		if (booster is IHandBooster) {
-			handBoosterSubject.SetBoosterType(booster.BoosterType, activator.RC);
-		}
+        if (booster is IHandBooster)
+        {
+            handBoosterSubject.SetBoosterType(booster.BoosterType, activator.RC);
+        }
         IBoostable activatorBooster = AssertBooster(activator);
         if (activatorBooster != null)
         {
