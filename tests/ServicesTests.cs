@@ -18,11 +18,12 @@ public class ServicesTests
 		return Start.ActiveObjects(typeof(PopupView)).Select(p => p.GetType().Name).ToArray();
 	}
 
-	// Connects to Facebook from the life shop, as a player does, and closes the shop.
+	// Connects to Facebook from the life shop, as a player does, and closes the app requests that it opens and the shop.
 	private static void LogIn()
 	{
 		Start.Do("click HDRoomRoot.OnLivesAddClick");
 		Start.Do("click LifeShopView.OnConnect");
+		Start.Do("click FacebookAppRequestsView.OnCancel");
 		Start.Do("click LifeShopView.OnCancel");
 	}
 
@@ -128,13 +129,49 @@ public class ServicesTests
 			Start.Do("click LifeShopView.OnConnect");
 			Start.Do("click LifeShopView.OnInvite");
 			Start.Do("click LifeShopView.OnAskForLife");
-			Start.Get<FacebookManager>().AcceptRequestsAndSends(new List<string> { MIA });
 
 			List<JsonElement> sent = AppRequests().Skip(2).ToList();
-			Assert.Equal(new[] { "", "askforlife", "sendlife" }, sent.Select(r => r.GetProperty("data").GetString()));
+			Assert.Equal(new[] { "", "askforlife" }, sent.Select(r => r.GetProperty("data").GetString()));
 			Assert.Equal(0, sent[0].GetProperty("to").GetArrayLength());
 			Assert.Equal(3, sent[1].GetProperty("to").GetArrayLength());
-			Assert.Equal(MIA, sent[2].GetProperty("to")[0].GetString());
+		}
+		finally
+		{
+			LogOut();
+		}
+	}
+
+	// The log-in opens the app requests: accepting sends a life to a selected asker and takes a selected sent life, and
+	// deletes what it handled; an unselected ask stays, with no life sent. The shop then offers Ask, not Connect.
+	[Fact]
+	public void AcceptingAppRequestsSendsALifeToTheAskerAndTakesTheSentLife()
+	{
+		Play.Boot(HDRoomRoot.SCENE);
+		try
+		{
+			Start.Get<Player>().Lives = 3;
+			Start.Do("click HDRoomRoot.OnLivesAddClick");
+			Start.Do("click LifeShopView.OnConnect");
+			Assert.Equal(new[] { "Mia needs help!\nSend a free life!", "Sam sent you a life!" },
+				Start.ActiveObjects(typeof(FacebookFriendAppRequestView)).Select(r => ((FacebookFriendAppRequestView)r).textDescription.text));
+			Start.Do("click FacebookAppRequestsView.OnAccept");
+			Assert.Equal(4, Start.Get<Player>().Lives);
+			JsonElement sent = Assert.Single(AppRequests());
+			Assert.Equal("sendlife", sent.GetProperty("data").GetString());
+			Assert.Equal(MIA, sent.GetProperty("to")[0].GetString());
+			Start.Do("click LifeShopView.OnCancel");
+			Start.Do("click HDRoomRoot.OnLivesAddClick");
+			LifeShopView shop = (LifeShopView)Start.ActiveObjects(typeof(LifeShopView)).Single();
+			Assert.True(shop.gButtonAsk.activeSelf);
+			Assert.False(shop.gButtonConnect.activeSelf);
+
+			LogOut();
+			Play.Boot(HDRoomRoot.SCENE);
+			Start.Do("click HDRoomRoot.OnLivesAddClick");
+			Start.Do("click LifeShopView.OnConnect");
+			Start.Do("click FacebookFriendAppRequestView.OnSelect 0");
+			Start.Do("click FacebookAppRequestsView.OnAccept");
+			Assert.Equal(new[] { "askforlife" }, AppRequests().Select(r => r.GetProperty("data").GetString()));
 		}
 		finally
 		{

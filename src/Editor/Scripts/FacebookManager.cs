@@ -320,15 +320,15 @@ public class FacebookManager
         }
     }
 
-    public void AcceptRequestsAndSends(List<string> fbids)
+    public void AcceptRequestsAndSends(List<string> fbids, List<string> requestIds)
     {
         // send life
         SendLife(fbids);
 
         // delete requests
-        for (int i = 0; i < fbids.Count; i++)
+        for (int i = 0; i < requestIds.Count; i++)
         {
-            DeleteAppRequest(fbids[i]);
+            DeleteAppRequest(requestIds[i]);
         }
     }
 

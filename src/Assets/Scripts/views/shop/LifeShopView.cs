@@ -29,6 +29,9 @@ public class LifeShopView : PopupView
     [Inject]
     public DatabaseManager databaseManager { get; set; }
 
+    [Inject]
+    public PopupCommand popupCommand { get; set; }
+
     public void Show(int amountNeeded)
 	{
 		amount = amountNeeded;
@@ -74,6 +77,9 @@ public class LifeShopView : PopupView
 
         if (facebookManager.IsLoggedIn())
         {
+            gButtonAsk.SetActive(amount != 0);
+            gButtonConnect.SetActive(false);
+            gButtonInvite.SetActive(amount == 0);
         }
 
 		base.Show ();
@@ -98,7 +104,13 @@ public class LifeShopView : PopupView
             facebookManager.GetSelfID(() =>
             {
                 facebookManager.LoadFacebookFriends();
-                facebookManager.GetAppRequests();
+                facebookManager.GetAppRequests(() =>
+                {
+                    if (facebookManager.facebookAppRequests.Count > 0)
+                    {
+                        popupCommand.Open(PopupType.FACEBOOK_APP_REQUESTS);
+                    }
+                });
                 StartCoroutine(databaseManager.LoadSelfLevelScore());
                 StartCoroutine(databaseManager.LoadServerCommands());
             }, null);
