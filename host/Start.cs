@@ -9,6 +9,7 @@ using System.Text;
 using strange.extensions.context.impl;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public static class Start
 {
@@ -102,7 +103,8 @@ public static class Start
 	// A button press: calls TYPE.METHOD [ARG] on the active object of that type, as the editor's wiring would.
 	// TYPE is a game type or a UnityEngine.UI one (Toggle.Press presses a toggle). For a method that takes no argument, ARG picks
 	// one of several active objects: its index among them (creation order), its name, or the value of one of its enum properties
-	// (e.g. a HandBoosterAssetView's BoosterType HUMMER).
+	// (e.g. a HandBoosterAssetView's BoosterType HUMMER). Where the scene wires a button or toggle to the method, the press is
+	// refused while that button is hidden, not enabled or not interactable.
 	public static void Click(string target, string arg)
 	{
 		int dot = target.LastIndexOf('.');
@@ -126,6 +128,12 @@ public static class Start
 					.Any(p => p.PropertyType.IsEnum && p.GetValue(o).ToString() == arg)))
 				?? throw new InvalidOperationException("no active " + typeName + " " + arg);
 			arg = null;
+		}
+		Selectable button = view as Selectable ?? ((Component)view).transform.root.GetComponentsInChildren<Wiring>(true)
+			.FirstOrDefault(wiring => wiring.target == (Component)view && wiring.method == methodName)?.GetComponent<Selectable>();
+		if (button != null && !(button.gameObject.activeInHierarchy && button.enabled && button.interactable))
+		{
+			throw new InvalidOperationException(string.Format("{0} cannot be pressed: it is {1}", button.name, button.gameObject.activeInHierarchy ? "not enabled" : "hidden"));
 		}
 		object[] parameters = null;
 		if (arg != null)

@@ -69,7 +69,7 @@ public class HandBoosterTests
 	[Fact]
 	public void OctopusClearsTheColumnAndSuperColourTheColourAndEachIsSpent()
 	{
-		Play.Boot(HDRoomRoot.SCENE);
+		Play.BootPastTheRoomTutorial();
 		Player player = Start.Get<Player>();
 		player.SetLastPlayedLevelNumber((LevelNumber)3);
 		player.IncreaseBoosterAsset(BoosterType.OCTOPUS);
@@ -102,7 +102,7 @@ public class HandBoosterTests
 	[Fact]
 	public void PreLevelBoostersEnabledInTheLevelDetailAreAppliedWhenTheLevelStarts()
 	{
-		Play.Boot(HDRoomRoot.SCENE);
+		Play.BootPastTheRoomTutorial();
 		Player player = Start.Get<Player>();
 		player.SetLastPlayedLevelNumber((LevelNumber)12);
 		foreach (BoosterType type in new[] { BoosterType.PRE_LEVEL_EXTRA_MOVES, BoosterType.PRE_LEVEL_STRIPE_BOMBS, BoosterType.PRE_LEVEL_SUPER_COLORS })

@@ -86,7 +86,7 @@ public class RoomTests
 	[Fact]
 	public void PlayButtonOpensTheLevelDetailThenTheMatchScene()
 	{
-		Play.Boot(HDRoomRoot.SCENE);
+		Play.BootPastTheRoomTutorial();
 		Start.Do("click HDRoomRoot.OnLevelPlayClick");
 		Assert.Contains("LevelDetailView", Popups());
 		Start.Do("click LevelDetailView.OnPlay");
@@ -96,7 +96,7 @@ public class RoomTests
 	[Fact]
 	public void WithNoLivesPlayOpensTheLifeShopThatSellsLivesForGems()
 	{
-		Play.Boot(HDRoomRoot.SCENE);
+		Play.BootPastTheRoomTutorial();
 		Player player = Start.Get<Player>();
 		player.Lives = 0;
 		Start.Do("click HDRoomRoot.OnLevelPlayClick");
@@ -106,6 +106,23 @@ public class RoomTests
 		Start.Do("click LifeShopView.OnItemSelected");
 		Assert.Equal(5, player.Lives);
 		Assert.Equal(35 - 25, player.Gems);
+	}
+
+	// what the game hides or disables cannot be pressed: the play button during the room's tutorial, the life shop's item with
+	// full lives, a pre-level booster locked on level 1
+	[Fact]
+	public void HiddenOrDisabledButtonsCannotBePressed()
+	{
+		Play.Boot(HDRoomRoot.SCENE);
+		Assert.StartsWith("cannot do", Start.Do("click HDRoomRoot.OnLevelPlayClick"));
+		Start.Do("click HDRoomRoot.OnLivesAddClick");
+		Assert.StartsWith("cannot do", Start.Do("click LifeShopView.OnItemSelected"));
+		Assert.Equal(new[] { "LifeShopView" }, Popups());
+
+		Play.BootPastTheRoomTutorial();
+		Start.Do("click HDRoomRoot.OnLevelPlayClick");
+		Assert.StartsWith("cannot do", Start.Do("click ExtraMovesBoosterButtonView.OnClick"));
+		Assert.Equal(new[] { "LevelDetailView" }, Popups());
 	}
 
 	[Fact]
@@ -121,7 +138,7 @@ public class RoomTests
 	[Fact]
 	public void PreLevelBoosterShopRefusesShortGemsThenSellsForGems()
 	{
-		Play.Boot(HDRoomRoot.SCENE);
+		Play.BootPastTheRoomTutorial();
 		Player player = Start.Get<Player>();
 		player.SetLastPlayedLevelNumber((LevelNumber)12);
 		Start.Do("click HDRoomRoot.OnLevelPlayClick");

@@ -97,7 +97,7 @@ public class ServicesTests
 	[Fact]
 	public void LogInLoadsFriendsTheirScoresBesideALevelAndTheAppRequests()
 	{
-		Play.Boot(HDRoomRoot.SCENE);
+		Play.BootPastTheRoomTutorial();
 		try
 		{
 			LogIn();
@@ -125,9 +125,12 @@ public class ServicesTests
 		Play.Boot(HDRoomRoot.SCENE);
 		try
 		{
+			LogIn();
 			Start.Do("click HDRoomRoot.OnLivesAddClick");
-			Start.Do("click LifeShopView.OnConnect");
 			Start.Do("click LifeShopView.OnInvite");
+			Start.Do("click LifeShopView.OnCancel");
+			Start.Get<Player>().Lives = 3;
+			Start.Do("click HDRoomRoot.OnLivesAddClick");
 			Start.Do("click LifeShopView.OnAskForLife");
 
 			List<JsonElement> sent = AppRequests().Skip(2).ToList();
@@ -191,6 +194,7 @@ public class ServicesTests
 			Start.Get<DatabaseManager>().SaveLevelScore(3, 2345, 2);
 			Assert.True(Posted("scores.json", "2345"));
 
+			LogOut();
 			Play.Boot(HDRoomRoot.SCENE);
 			Assert.NotEqual(2345, Start.Get<Player>().GetScore((LevelNumber)3));
 			LogIn();
