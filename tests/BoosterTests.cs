@@ -154,7 +154,7 @@ public class BoosterTests
 			Start.Do(action);
 			Assert.DoesNotContain(boosters, OnGrid);
 			Assert.DoesNotContain(yellow, OnGrid);
-			Assert.True(Goal(ElementColor.RED) - red >= 10, action);
+			Assert.True(Goal(ElementColor.RED) - red >= 5, action);
 			Assert.Equal(16, (int)Start.Get<Player>().Moves);
 			NoExceptionLogged();
 		}

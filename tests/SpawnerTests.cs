@@ -258,8 +258,9 @@ public class SpawnerTests
 	public void BeesFallInFromTheTop()
 	{
 		Boot(12, true);
+		Token bee = Top(0, 4).Token;
 		Hammer(0, 4);
-		Assert.Empty(Cells(ElementType.BEE));
+		Assert.Null(Start.Get<Grid>().getElement(bee));
 		for (string swap = SwapNear((row, column) => row == 5); swap != null && Cells(ElementType.BEE).Count == 0; swap = SwapNear((row, column) => row == 5))
 		{
 			Start.Do(swap);
@@ -286,7 +287,8 @@ public class SpawnerTests
 		Assert.Equal(Goal(ElementType.TORCH).plan, Goal(ElementType.TORCH).fact);
 
 		Boot(104);
-		for (int i = 0; i < 4 && Cells(ElementType.EGG).Count == 1 && Cells(ElementType.EGG)[0].Item1 < 6; i++)
+		// (ice that spreads under the egg's column takes a hammer of its own)
+		for (int i = 0; i < 6 && Cells(ElementType.EGG).Count == 1 && Cells(ElementType.EGG)[0].Item1 < 6; i++)
 		{
 			Hammer(Cells(ElementType.EGG)[0].Item1 + 1, 4);
 		}
