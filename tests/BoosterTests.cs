@@ -202,6 +202,23 @@ public class BoosterTests
 		NoExceptionLogged();
 	}
 
+	// the same board with a blue at (1,1): four swaps line up three blues. The move finder draws at random, and finds one every
+	// time (its loop over the directions saw them reordered under it and missed moves); a refused swap elsewhere shuffles nothing
+	[Fact]
+	public void ABoardWithAMoveIsNotShuffled()
+	{
+		Play.Boot(MatchGameRoot.SCENE, 4);
+		Paint((row, column) => row == 1 && column == 1 ? ElementColor.BLUE : row % 2 == 0
+			? (column % 2 == 0 ? ElementColor.BLUE : ElementColor.ORANGE)
+			: (column % 2 == 0 ? ElementColor.PURPLE : ElementColor.GREEN));
+		Assert.All(Enumerable.Range(0, 100), i => Assert.True(Grid().randomCandidateMatches().Success));
+		Dictionary<Token, CellRC> before = Elements().ToDictionary(e => e.Token, e => e.RC);
+		Start.Do("swap 5 5 5 6");
+		Assert.Equal(before, Elements().ToDictionary(e => e.Token, e => e.RC));
+		Assert.Equal(20, (int)Start.Get<Player>().Moves);
+		NoExceptionLogged();
+	}
+
 	// when no shuffle can make a move (stones everywhere but two elements) the level is lost: its popup costs a life and replays the level
 	[Fact]
 	public void NoShufflePossibleEndsTheLevel()

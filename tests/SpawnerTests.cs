@@ -186,8 +186,9 @@ public class SpawnerTests
 
 		Boot(12);
 		Assert.Equal(ElementType.BEE, Top(0, 4).Type);
+		Token bee = Top(0, 4).Token;
 		Hammer(0, 4);
-		Assert.NotEqual(ElementType.BEE, Top(0, 4)?.Type);
+		Assert.Null(Start.Get<Grid>().getElement(bee));
 		Assert.Equal(ElementType.BEE_HONEY, Under(0, 4).Type);
 		Assert.Empty(Exceptions());
 	}

@@ -681,8 +681,9 @@ public sealed class Grid{
     {
         IElement foundElement = null;
         //random order
-        Shuffle(directionSet);
-        foreach (Vector2 direction in directionSet)
+        var directions = (Vector2[])directionSet.Clone();
+        Shuffle(directions);
+        foreach (Vector2 direction in directions)
         {
             var nextRC = (CellRC)((Vector2)rc + direction);
             IElement element = getElement(nextRC, ElementLayer.TOP);
