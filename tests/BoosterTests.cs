@@ -115,6 +115,24 @@ public class BoosterTests
 		}
 	}
 
+	// a row of three and a column of three meeting at the row's last cell are an L; a column whose middle meets the row's last
+	// cell is a T (the finder's shape for the match at the named cell)
+	[Fact]
+	public void MatchFinderTellsAnLFromAT()
+	{
+		(MatchShape shape, int row, int column, string[] rows)[] cases =
+		{
+			(MatchShape.L, 2, 2, new[] { "", "", "RRR", "..R", "..R" }),
+			(MatchShape.T, 2, 2, new[] { "", "..R", "RRR", "..R" }),
+		};
+		foreach (var c in cases)
+		{
+			Play.Boot(MatchGameRoot.SCENE, 3);
+			PaintShape(c.rows);
+			Assert.Equal(c.shape, Start.Get<ElementMatchesFinder>().Find(At(c.row, c.column)).Shape);
+		}
+	}
+
 	// a tap fires a booster where it stands, a swap where it lands: the vertical stripe clears its column, the horizontal one its row
 	[Fact]
 	public void BoostersFireByTapAndBySwap()

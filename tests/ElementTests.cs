@@ -293,7 +293,8 @@ public class ElementTests
 	}
 
 	// level 14: the colour-changing elements take a new colour after a move (and count when matched), the colour flower loses the
-	// petal of a colour matched beside it, and the charging crystal, charged out by a first hit, blows up around it at the next
+	// petal of a colour matched beside it (a hit, which leaves it its clearing score), and the charging crystal, charged out by a
+	// first hit, blows up around it at the next
 	[Fact]
 	public void ChargeablesChangeAsTheirCodeSays()
 	{
@@ -305,6 +306,11 @@ public class ElementTests
 		Assert.Equal(6, flower.ColorPetals.Count);
 		PlayNear(7, 0, () => flower.ColorPetals.Count < 6);
 		Assert.Equal(5, flower.ColorPetals.Count);
+		// its clearing in the turn of a petal's hit still scores
+		ScoreMeter scoreMeter = Start.Get<ScoreMeter>();
+		int score = scoreMeter.playerScore.Amount;
+		scoreMeter.score(flower);
+		Assert.Equal(score + 200, scoreMeter.playerScore.Amount);
 		Assert.Contains(changing, element => Start.Get<Grid>().ContainsElement(element) && element.Color != colors[System.Array.IndexOf(changing, element)]);
 
 		Give(BoosterType.HUMMER, 2);

@@ -93,5 +93,9 @@ public class MenuTests
 		Assert.Equal(2, lines.Length);
 		Assert.Matches(@"^\[ \d+:\d\d:\d\d\] \{""turn"":1,""moves"":7,""swap"":""\(6,2\) <> \(5,2\)"",""comment"":""SIMPLE <> SIMPLE"",""level"":2\}$", lines[0]);
 		Assert.Matches(@"\{""turn"":2,""moves"":6,""swap"":""STRIPE_(VERTICAL|HORIZONTAL)"",""comment"":""booster activated by tap"",""level"":2\}$", lines[1]);
+
+		// the layout it writes names level 7's two drums
+		Play.Boot(MatchGameRoot.SCENE, 7);
+		Assert.Equal(2, Start.Get<LevelLogService>().formatGridLayout().Split(',').Count(cell => cell.Trim() == "d"));
 	}
 }

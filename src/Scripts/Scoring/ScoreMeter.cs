@@ -91,7 +91,9 @@ public sealed class ScoreMeter
 				} else {
 					score = castScore(element.Type, isClearing);
 				}
-				this.logScore(element, score);
+				if(isClearing) {
+					this.logScore(element, score);
+				}
 			}
 		}
 		return score;

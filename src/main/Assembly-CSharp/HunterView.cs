@@ -98,6 +98,10 @@ public sealed class HunterView : GoalAbstractView
                 skeletonGraphic.AnimationState.SetAnimation(0, "fall down", false).Complete += delegate
                 {
                     skeletonGraphic.AnimationState.SetAnimation(0, "knocked out", true);
+                    if (callBack != null)
+                    {
+                        callBack();
+                    }
                 };
 
                 this.state = State.DEFEAT;

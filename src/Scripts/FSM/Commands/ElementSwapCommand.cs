@@ -60,7 +60,7 @@ public sealed class ElementSwapCommand : UserTurnCommand
                 element2.SetElementActive();
 
                 player.turnAttemptCount++;
-                if(Application.platform != RuntimePlatform.IPhonePlayer || Application.platform != RuntimePlatform.Android)
+                if(Application.platform != RuntimePlatform.IPhonePlayer && Application.platform != RuntimePlatform.Android)
                 {
                     this.levelLogService.logElementSwap(element1, element2);
                 }

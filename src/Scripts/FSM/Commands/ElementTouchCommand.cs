@@ -124,7 +124,7 @@ public sealed class ElementTouchCommand : UserTurnCommand, ObserverInterface
                 );
 
                 this.player.turnAttemptCount++;
-                if(Application.platform != RuntimePlatform.IPhonePlayer || Application.platform != RuntimePlatform.Android)
+                if(Application.platform != RuntimePlatform.IPhonePlayer && Application.platform != RuntimePlatform.Android)
                 {
                     this.levelLogService.logBoosterActivationByTap(tapElement as IBoostable);
                 }

@@ -248,8 +248,8 @@ public sealed class ElementMatchesFinder : ElementVisitorInterface
                 // Anchor rule
                 //  - Shape T Q3  1 1 1 
                 //  - Shape T Q6    1 
-                bool T_Q3 = vRC.column != hRC.column && vRC.column + hL - 1 != hRC.column && (hRC.row == vRC.row || hRC.row + vT_len - 1 == vRC.row);
-                bool T_Q6 = (vRC.column == hRC.column || vRC.column + hL - 1 == hRC.column) && (hRC.row != vRC.row && hRC.row + vT_len - 1 != vRC.row);
+                bool T_Q3 = vRC.column != hRC.column && hRC.column + hL - 1 != vRC.column && (hRC.row == vRC.row || vRC.row + vT_len - 1 == hRC.row);
+                bool T_Q6 = (vRC.column == hRC.column || hRC.column + hL - 1 == vRC.column) && (hRC.row != vRC.row && vRC.row + vT_len - 1 != hRC.row);
                 elementMatches.Shape = hL <= 0 ? MatchShape.VERTICAL : T_Q3 || T_Q6 ? MatchShape.T : MatchShape.L;
                 break;
             }

@@ -46,10 +46,7 @@ public sealed class ElementFruitPlateView : ElementViewAbstract
                 }
             }
 
-            fruitList.Sort(delegate (GameObject x, GameObject y)
-            {
-                return Random.Range(0, 100) >= 50 ? 1 : -1;
-            });
+            GridView.ShuffleList(fruitList);
         }
 
         backdropStartingLocalPositionX = backdrop.transform.localPosition.x;

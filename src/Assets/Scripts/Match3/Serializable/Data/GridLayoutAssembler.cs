@@ -239,7 +239,7 @@ public sealed class GridLayoutAssembler : ElementVisitorInterface
 
 	private string getDjembeDrum(IElement element)
 	{
-		return FormatElementDescriptor<ElementBlockerStoneHead>(element, "d");
+		return FormatElementDescriptor<ElementBlockerDjembeDrum>(element, "d");
 	}
 
 	private string getChargingFlower(IElement element)

@@ -149,6 +149,9 @@ public sealed class LevelSetupCommand : MatchGameCommand
 					// Apply new supercolors
 					yield return StartCoroutine (applyPrelevelSuperColorBoosters (elementGroup));
 				}
+			} else {
+				player.RemoveFromPreLevelBoosterList (BoosterType.PRE_LEVEL_STRIPE_BOMBS);
+				player.RemoveFromPreLevelBoosterList (BoosterType.PRE_LEVEL_SUPER_COLORS);
 			}
 		}
 	}

@@ -24,7 +24,7 @@ public sealed class ElementSurpriseBoxView : ElementViewAbstract
             TrackEntry track = skeletonGraphic.AnimationState.SetAnimation(0, "hit", false);
             if (track != null)
             {
-                float hitDuration = skeletonGraphic.SkeletonDataAsset.GetSkeletonData(true).Animations.Items[0].duration;
+                float hitDuration = skeletonGraphic.SkeletonDataAsset.GetSkeletonData(true).FindAnimation("hit").duration;
                 yield return new WaitForSeconds(hitDuration * 0.7f);
             }
         }

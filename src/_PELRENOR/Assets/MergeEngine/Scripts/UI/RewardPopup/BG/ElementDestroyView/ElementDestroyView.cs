@@ -7,7 +7,7 @@ public sealed class ElementDestroyView: MonoBehaviour
     ParticleSystem ps;
     private Action onComplete = null;
     private bool completeIsOnStop = false;
-    void Start()
+    void Awake()
     {
         ps = GetComponent<ParticleSystem>();
     }
