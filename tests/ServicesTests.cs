@@ -94,10 +94,32 @@ public class ServicesTests
 		}
 	}
 
+	// a life received while the timer counts (3 lives to 4) restarts it; the old count, nearly done, gives no life when it ends
+	[Fact]
+	public void ARestartedLifeTimerLeavesTheOldCountBehind()
+	{
+		Play.Boot(HDRoomRoot.SCENE);
+		PlayerPrefs.SetInt("Life", 3);
+		PlayerPrefs.SetString("LifeLastIncreasedTime", DateTime.Now.AddSeconds(-1799.5).ToBinary().ToString());
+		Start.Boot(HDRoomRoot.SCENE, 1);
+		Player player = Start.Get<Player>();
+		player.AddLife(1, 0);
+		System.Threading.Thread.Sleep(2000);
+		Start.Run(3f);
+		Assert.Equal(4, player.Lives);
+		Assert.Matches(@"^29:\d\d$", UnityEngine.Object.FindObjectOfType<LifeMeterView>().GetComponentsInChildren<TextMeshProUGUI>(true).Single().text);
+	}
+
 	[Fact]
 	public void LogInLoadsFriendsTheirScoresBesideALevelAndTheAppRequests()
 	{
 		Play.BootPastTheRoomTutorial();
+		// before the two requests of the data file, one with no data (a plain invite) and one with no sender
+		File.WriteAllText(Path.Combine(Application.persistentDataPath, "facebook-apprequests.json"), JsonSerializer.Serialize(new object[]
+		{
+			new { id = "500000000000010", from = new { id = MIA, name = "Mia" }, to = new[] { "100000000000001" } },
+			new { id = "500000000000011", to = new[] { "100000000000001" }, data = "sendlife" },
+		}.Concat(JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Facebook", "facebook.json")))["apprequests"].EnumerateArray().Cast<object>())));
 		try
 		{
 			LogIn();

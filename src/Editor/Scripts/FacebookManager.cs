@@ -281,8 +281,8 @@ public class FacebookManager
                     {
                         Dictionary<string, object> dictionaryForAppRequest = (Dictionary<string, object>)objAppRequest;
 
-                        Dictionary<string, object> dictionaryForSender = (Dictionary<string, object>)dictionaryForAppRequest["from"];
-                        string data = (string)dictionaryForAppRequest["data"];
+                        Dictionary<string, object> dictionaryForSender = (Dictionary<string, object>)dictionaryForAppRequest.GetValueOrDefault("from");
+                        string data = (string)dictionaryForAppRequest.GetValueOrDefault("data");
                         string requestId = (string)dictionaryForAppRequest["id"];
 
                         if (dictionaryForSender != null && data != null && requestId != null)
@@ -370,6 +370,7 @@ public class FacebookManager
         profilePicture = null;
 
         facebookFriends.Clear();
+        facebookAppRequests.Clear();
     }
 
 }

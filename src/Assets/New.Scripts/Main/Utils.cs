@@ -94,7 +94,7 @@ public class Utils
         byte[] bytes = ue.GetBytes(strToEncrypt);
 
         // encrypt bytes
-        System.Security.Cryptography.MD5CryptoServiceProvider md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
+        using System.Security.Cryptography.MD5CryptoServiceProvider md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
         byte[] hashBytes = md5.ComputeHash(bytes);
 
         // Convert the encrypted bytes back to a string (base 16)

@@ -54,6 +54,11 @@ public sealed class LifeMeterView : View, ObserverInterface
 	{
 		playerLifeTimer.Detach(this);
 
+		if (tickingCoroutine != null)
+		{
+			contextView.StopCoroutine(tickingCoroutine);
+		}
+
 		base.OnDestroy();
 	}
 	#endregion
@@ -92,7 +97,7 @@ public sealed class LifeMeterView : View, ObserverInterface
 		if (tickingCoroutine != null)
 		{
             Debug.Log("@@@> StopTicking()");
-            StopCoroutine(tickingCoroutine);
+            contextView.StopCoroutine(tickingCoroutine);
 
 			SetTimeText(string.Empty);
 

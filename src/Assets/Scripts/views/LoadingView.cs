@@ -70,6 +70,7 @@ public class LoadingView : View, ObserverInterface
 	public void UpdateSprite()
 	{
 		loadingRingImage.transform.eulerAngles = new Vector3(0.0f, 0.0f, ringZRotation);
+		hintImage.sprite = sprites[whichSprite];
 	}
 
 	private void Show()
@@ -87,6 +88,7 @@ public class LoadingView : View, ObserverInterface
 		// We need to temporarily set the visibility of the gameobject
 		// in order to show the sliding here.
 		backDropImage.gameObject.SetActive(true);
+		hintImage.gameObject.SetActive(true);
 		loadingRingImage.gameObject.SetActive(true);
 
 		float duration = (showOrHide == false ? HIDING_DURATION : SHOWING_DURATION);

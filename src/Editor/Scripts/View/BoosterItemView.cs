@@ -27,7 +27,7 @@ public class BoosterItemView : View
 	public void SetAmount(int amount)
 	{
 		this.amount = amount;
-		txtBoosterAmount.text = amount.ToString();
+		txtBoosterAmount.text = "x " + amount.ToString();
 	}
 
 	public void SetGemAmount(int gemAmount)

@@ -346,7 +346,7 @@ public class StatsManager
         {
             return countryCode;
         }
-        return countryCode;
+        return "zz-US";
     }
 
     private String getCountryName()

@@ -137,7 +137,9 @@ public abstract class PopupView : View
 
 	protected void ScaleIn(Vector3 toScale, float duration, Ease easeType, TweenCallback callback)
 	{
-		ShortcutExtensions.DOScale(transform, toScale, duration).SetEase(easeType).OnComplete(callback);
+		HDShroudView.FadeIn(() => {
+			ShortcutExtensions.DOScale(transform, toScale, duration).SetEase(easeType).OnComplete(callback);
+		});
 	}
 
 	public virtual void Hide(TweenCallback callback = null)
@@ -172,6 +174,11 @@ public abstract class PopupView : View
 		} else
 		{
 			Destroy(gameObject);
+
+			if (callback != null)
+			{
+				callback();
+			}
 		}
 
 		AudioManager.Play(SFX.Type.POPUP_OUT);
@@ -328,6 +335,8 @@ public abstract class PopupView : View
 		{
 			popups.Pop();
 		}
+
+		base.OnDestroy();
 	}
 
 	public void SetOnCancel(TweenCallback callback)

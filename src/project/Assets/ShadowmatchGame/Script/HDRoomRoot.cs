@@ -902,8 +902,8 @@ public sealed class HDRoomRoot : strange.extensions.context.impl.ContextView, Ob
         }
     }
 
-	//  MARK: FixedUpdate()
-	private void FixedUpdate()
+	//  MARK: Update()
+	private void Update()
 	{
         if (PlayerStuffIsEnabled())
         {

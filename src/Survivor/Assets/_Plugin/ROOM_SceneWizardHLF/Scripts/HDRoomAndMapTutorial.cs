@@ -40,6 +40,14 @@ public abstract class HDRoomAndMapTutorial : MonoBehaviour
         Invalidate();
     }
 
+    private void OnDestroy()
+    {
+        if (tutorialArrowTweener != null)
+        {
+            tutorialArrowTweener.Kill();
+        }
+    }
+
     public virtual void SetEnabled(bool value = true)
     {
         enabled = value;

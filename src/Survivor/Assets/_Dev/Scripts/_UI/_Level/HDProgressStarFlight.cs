@@ -22,7 +22,7 @@ public class HDProgressStarFlight : MonoBehaviour
 
                 HDShroudView.FadeIn();
 
-                star.transform.position = originPoint.TransformPoint(originPoint.localPosition);
+                star.transform.position = originPoint.position;
                 star.SetActive(true);
 
                 if (onStart != null)

@@ -24,6 +24,11 @@ public sealed class HDPlayerAssetsView : MonoBehaviour
 
     public void SetCoinsAmount(int value)
     {
+        if (lastCoinsAmount != null && coinsAmount != targetCoinsAmount)
+        {
+            Update();
+            lastCoinsAmount = coinsAmount;
+        }
         coinsCountingStarted = Time.time;
         targetCoinsAmount = value;
 

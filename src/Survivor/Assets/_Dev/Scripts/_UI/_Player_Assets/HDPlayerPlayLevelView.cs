@@ -2,7 +2,7 @@ using TMPro;
 using UnityEngine;
 using strange.extensions.mediation.impl;
 
-public class HDPlayerPlayLevelView : MonoBehaviour
+public class HDPlayerPlayLevelView : View
 {
 
     [SerializeField]
@@ -14,8 +14,9 @@ public class HDPlayerPlayLevelView : MonoBehaviour
 
     private int currentLevel;
 
-    public void Awake()
+    protected override void Awake()
     {
+        base.Awake();
         SetLevelText((int)(player.LevelNumber));
     }
 
