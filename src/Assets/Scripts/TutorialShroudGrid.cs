@@ -60,7 +60,7 @@ public class TutorialShroudGrid : MonoBehaviour,IPointerDownHandler, IPointerUpH
         centersInRect.Clear();
     }
 
-    public void UpdateHighlights(float holeSize = 128f)
+    public void UpdateHighlights(float holeSize = ViewConstant.TUTORIAL_HOLE_SIZE_GRID)
     {
         bool isActive;
 

@@ -189,7 +189,7 @@ public sealed class LevelSetupCommand : MatchGameCommand
 	{
 		if (player.IsTutorialViewed (levelNumber) == false) {
 
-			List<TutorialData> list1 = new List<TutorialData>();
+			List<TutorialData> tutorialDataList = new List<TutorialData>();
 			switch ( levelNumber) {
 				// First level, simple swap swap, 4 only
 			case LevelNumber.LEVEL1:
@@ -205,7 +205,7 @@ public sealed class LevelSetupCommand : MatchGameCommand
 					tutorialList.Add (createSimpleTutorialDialogue("Nice! Keep matching yellow lamps and you'll beat this level!",
 					                                               tutorialGeneralDialougPos));
 
-					list1 = tutorialList;
+					tutorialDataList = tutorialList;
 					break;
 				}
 
@@ -226,28 +226,28 @@ public sealed class LevelSetupCommand : MatchGameCommand
 					tutorialList.Add ( tmpTutorialData );
 
 					// Rocket action definition step
-					TutorialData tmpTemp2 = new TutorialData ();
+					TutorialData tapRocketTutorialData = new TutorialData ();
 
 					// This time, this cannot be dismissed, has to click the rocket
 					List<Vector3> tutorialCells6 = new List < Vector3 > () {
 						{ConvertToPosition(5, 1)},
 					};
-					tmpTemp2.SetCenterRects (tutorialCells6);
-					tmpTemp2.SetHintPos (new Vector3 (160.0f, 40.0f));
-					tmpTemp2.SetArrowPos (ConvertToPosition(6, 1));
-					tmpTemp2.SetHintText ("To activate a rocket, try tapping on it!");
-					tmpTemp2.SetTutorialActionType (TutorialActionType.TAP_ELEMENT);
+					tapRocketTutorialData.SetCenterRects (tutorialCells6);
+					tapRocketTutorialData.SetHintPos (new Vector3 (160.0f, 40.0f));
+					tapRocketTutorialData.SetArrowPos (ConvertToPosition(6, 1));
+					tapRocketTutorialData.SetHintText ("To activate a rocket, try tapping on it!");
+					tapRocketTutorialData.SetTutorialActionType (TutorialActionType.TAP_ELEMENT);
 
 					// Callback when this stage is completed
 					tmpTutorialData.SetCallBack (() => {
 						DOTween.Sequence().SetDelay(0.2f).AppendCallback(() => 
-						                                                 {tmpTemp2.SetTargetableTokens (new List<Token>{grid.getElement (5,1, ElementLayer.TOP).Token});					
+						                                                 {tapRocketTutorialData.SetTargetableTokens (new List<Token>{grid.getElement (5,1, ElementLayer.TOP).Token});					
 						});
 					});
 
-					tmpTemp2.SetTargetElementCellRC1 (new CellRC (5, 1));
-					tmpTemp2.SetTargetElementCellRC2 (new CellRC (4, 1));
-					tutorialList.Add (tmpTemp2);
+					tapRocketTutorialData.SetTargetElementCellRC1 (new CellRC (5, 1));
+					tapRocketTutorialData.SetTargetElementCellRC2 (new CellRC (4, 1));
+					tutorialList.Add (tapRocketTutorialData);
 					
 					
 					// 4 definition -  bottom row
@@ -262,12 +262,12 @@ public sealed class LevelSetupCommand : MatchGameCommand
 					
 					
 					// Rocket action definition step
-					TutorialData TmpTemp = new TutorialData ();
+					TutorialData swapRocketTutorialData = new TutorialData ();
 					
 					// Callback when this stage is completed
 					tmpTutorialData2.SetCallBack (() => {
 						DOTween.Sequence().SetDelay(0.2f).AppendCallback(() => 
-						                                                 {TmpTemp.SetTargetableTokens (new List<Token>{grid.getElement (6,7, ElementLayer.TOP).Token});
+						                                                 {swapRocketTutorialData.SetTargetableTokens (new List<Token>{grid.getElement (6,7, ElementLayer.TOP).Token});
 						});
 					});
 
@@ -275,20 +275,20 @@ public sealed class LevelSetupCommand : MatchGameCommand
 					List<Vector3> tutorialCells7 = new List < Vector3 > () {
 						{ConvertToPosition(6, 7)}, {ConvertToPosition(5, 7)},
 					};
-					TmpTemp.SetCenterRects (tutorialCells7);
-					TmpTemp.SetHintPos (new Vector3 (-100.0f, 40.0f));
+					swapRocketTutorialData.SetCenterRects (tutorialCells7);
+					swapRocketTutorialData.SetHintPos (new Vector3 (-100.0f, 40.0f));
 
-					TmpTemp.SetArrowPos (ConvertToPosition(6, 7));
-					TmpTemp.SetHintText ("You can also activate a rocket by swapping it with another element. Swap now!");
-					TmpTemp.SetTutorialActionType (TutorialActionType.SWAP_ELEMENT);
+					swapRocketTutorialData.SetArrowPos (ConvertToPosition(6, 7));
+					swapRocketTutorialData.SetHintText ("You can also activate a rocket by swapping it with another element. Swap now!");
+					swapRocketTutorialData.SetTutorialActionType (TutorialActionType.SWAP_ELEMENT);
 					
-					TmpTemp.SetTargetElementCellRC1 (new CellRC (6, 7));
-					TmpTemp.SetTargetElementCellRC2 (new CellRC (5, 7));
-					tutorialList.Add (TmpTemp);
+					swapRocketTutorialData.SetTargetElementCellRC1 (new CellRC (6, 7));
+					swapRocketTutorialData.SetTargetElementCellRC2 (new CellRC (5, 7));
+					tutorialList.Add (swapRocketTutorialData);
 					
 					tutorialList.Add (createSimpleTutorialDialogue("Good work! Continue collecting design elements to win!",
 					                                               tutorialGeneralDialougPos));
-					list1 = tutorialList;
+					tutorialDataList = tutorialList;
 					break;
 				}
 				
@@ -304,9 +304,9 @@ public sealed class LevelSetupCommand : MatchGameCommand
 
 				List<Vector3> tutorialCells = new List< Vector3 > () { new Vector3 ( pos.x, pos.y) };
 				tmpTutorialData.SetCenterRects (tutorialCells);
-				tmpTutorialData.SetHoleSize ( 170.0f);
+				tmpTutorialData.SetHoleSize ( ViewConstant.TUTORIAL_HOLE_SIZE_BOOSTER);
 				tmpTutorialData.SetArrowPos (pos);
-				list1.Add (tmpTutorialData);
+				tutorialDataList.Add (tmpTutorialData);
 				break;
 			}
 				
@@ -316,10 +316,10 @@ public sealed class LevelSetupCommand : MatchGameCommand
 					List<Vector3> tutorialCells = new List < Vector3 > () {
 						{ConvertToPosition(1, 4)}, {ConvertToPosition(2, 4)}, {ConvertToPosition(2, 3)}, {ConvertToPosition(2, 5)}, {ConvertToPosition(3, 4)},
 					};
-					list1.Add ( createTutorialSwapElements (tutorialCells, "Collect the Teddy Bear by matching elements next to it.",
+					tutorialDataList.Add ( createTutorialSwapElements (tutorialCells, "Collect the Teddy Bear by matching elements next to it.",
 					                                       new Vector3 (420.0f, -140.0f), new Vector3 ( 0.0f, 100.0f), new CellRC (1, 4), new CellRC (2, 4)));
 
-					list1.Add (createSimpleTutorialDialogue("Terrific work! Let's finish collecting the Teddy Bears to win!",
+					tutorialDataList.Add (createSimpleTutorialDialogue("Terrific work! Let's finish collecting the Teddy Bears to win!",
 					                                               tutorialGeneralDialougPos));
 					break;
 				}
@@ -336,9 +336,9 @@ public sealed class LevelSetupCommand : MatchGameCommand
 
 					List<Vector3> tutorialCells = new List< Vector3 > () { new Vector3 ( pos.x, pos.y) };
 					tmpTutorialData.SetCenterRects (tutorialCells);
-					tmpTutorialData.SetHoleSize ( 170.0f);
+					tmpTutorialData.SetHoleSize ( ViewConstant.TUTORIAL_HOLE_SIZE_BOOSTER);
 					tmpTutorialData.SetArrowPos (pos);
-					list1.Add (tmpTutorialData);
+					tutorialDataList.Add (tmpTutorialData);
 					break;
 				}
 				
@@ -348,10 +348,10 @@ public sealed class LevelSetupCommand : MatchGameCommand
 					List<Vector3> tutorialCells = new List < Vector3 > () {
 						{ConvertToPosition(4, 2)}, {ConvertToPosition(4, 3)}, {ConvertToPosition(4, 4)}, {ConvertToPosition(4, 5)},
 					};
-					list1.Add ( createTutorialSwapElements (tutorialCells, "Oh no, some elements are stuck in chains. Let's make a match to free them.",
+					tutorialDataList.Add ( createTutorialSwapElements (tutorialCells, "Oh no, some elements are stuck in chains. Let's make a match to free them.",
 					                                       new Vector3 (260.0f, -240.0f), ConvertToPosition(5, 3), new CellRC (4, 2), new CellRC (4, 3)));
 					
-					list1.Add (createSimpleTutorialDialogue("Nice! Not even chains can hold you back from finishing this space!",
+					tutorialDataList.Add (createSimpleTutorialDialogue("Nice! Not even chains can hold you back from finishing this space!",
 					                                        tutorialGeneralDialougPos));
 					break;
 				}
@@ -368,7 +368,7 @@ public sealed class LevelSetupCommand : MatchGameCommand
 					tmp.SetButtonText ("OK");
 					tmp.SetHintText ( "These lights will brigthen up the space! Make two consecutive matches next to them!");
 					
-					list1.Add (tmp);
+					tutorialDataList.Add (tmp);
 					break;
 				}
 				
@@ -382,7 +382,7 @@ public sealed class LevelSetupCommand : MatchGameCommand
 					tmp.SetButtonText ("OK");
 					tmp.SetHintText ( "Jackpot! Let's open these boxes and see what design elements we can find! Just make a match next to them.");
 					
-					list1.Add (tmp);
+					tutorialDataList.Add (tmp);
 					break;
 				}
 				
@@ -392,10 +392,10 @@ public sealed class LevelSetupCommand : MatchGameCommand
 					List<Vector3> tutorialCells = new List< Vector3 > () {
 						{ConvertToPosition( 2, 3)}, {ConvertToPosition( 3, 2)}, {ConvertToPosition( 3, 1)}, {ConvertToPosition( 3, 3)}, {ConvertToPosition( 3, 4)},
 					};
-					list1.Add ( createTutorialSwapElements (tutorialCells, "Make a match with at least one element on top of the carpet to lay it out.Try it now!",
+					tutorialDataList.Add ( createTutorialSwapElements (tutorialCells, "Make a match with at least one element on top of the carpet to lay it out.Try it now!",
 					                                       new Vector3 (420.0f, 100.0f), ConvertToPosition(3, 3), new CellRC (3, 3), new CellRC (2, 3)));
 					
-					list1.Add (createSimpleTutorialDialogue("Smooth move! Continue matching on top of carpet pieces to cover the rest of the field!",
+					tutorialDataList.Add (createSimpleTutorialDialogue("Smooth move! Continue matching on top of carpet pieces to cover the rest of the field!",
 					                                        tutorialGeneralDialougPos));
 					break;
 				}
@@ -410,7 +410,7 @@ public sealed class LevelSetupCommand : MatchGameCommand
 					tmp.SetButtonText ("OK");
 					tmp.SetHintText ( "Make a match next to the flower tray to collect a flower pot. Give it a try now!");
 					
-					list1.Add (tmp);
+					tutorialDataList.Add (tmp);
 					break;
 				}
 				
@@ -426,7 +426,7 @@ public sealed class LevelSetupCommand : MatchGameCommand
 					tmp.SetButtonText ("OK");
 					tmp.SetHintText ( "Free the key from the ice by making a match next to it. Give it a try now!");
 					
-					list1.Add (tmp);
+					tutorialDataList.Add (tmp);
 					break;
 				}
 				
@@ -441,12 +441,12 @@ public sealed class LevelSetupCommand : MatchGameCommand
 				tmp.SetButtonText ("OK");
 				tmp.SetHintText ( "Make a match next to the waffle maker to collect a waffle. Let's give it a try now!");
 
-				list1.Add (tmp);
+				tutorialDataList.Add (tmp);
 				break;
 			}
 			}
 			
-			viewInterface.addTutorial(list1);
+			viewInterface.addTutorial(tutorialDataList);
 			player.SetTutorialViewed (levelNumber);
 		}
 	}

@@ -106,8 +106,7 @@ public class FriendScoreSectionView : View {
             }
 
             SortFriends();
-            int playerRank = Animate(oldScore, newScore);
-            return playerRank;
+            return Animate(oldScore, newScore);
         }
 
         return int.MaxValue;
@@ -211,7 +210,7 @@ public class FriendScoreSectionView : View {
                         () => scrollRect.horizontalNormalizedPosition,
                         x => scrollRect.horizontalNormalizedPosition = x,
                         GetScrollPositionForRank(targetRank),
-                        1.5f
+                        ViewConstant.SCORE_RANK_ANIMATION_DURATION
                     ).SetEase(Ease.InOutCubic)
                     .onComplete += () => {
                         DOTween.Sequence()

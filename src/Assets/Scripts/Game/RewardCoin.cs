@@ -10,9 +10,9 @@ public sealed class RewardCoin : MonoBehaviour {
     private Vector3 prevPosition = new Vector3(0f, 0f, 0f);
     private TweenCallback onComplete;
 
-    public void Init(Vector3 origin, Vector3 c, Vector3 endPosition, TweenCallback onComplete) {
+    public void Init(Vector3 origin, Vector3 controlPoint, Vector3 endPosition, TweenCallback onComplete) {
         transform.position = startPosition = origin;
-        controlPoint = c;
+        this.controlPoint = controlPoint;
         this.endPosition = endPosition;
         this.onComplete = onComplete;
         currentDuration = 0f;

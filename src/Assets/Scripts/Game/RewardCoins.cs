@@ -18,7 +18,7 @@ public sealed class RewardCoins : MonoBehaviour {
         pool = new List<GameObject>();
 
         for (int i = 0; i < poolAmount; ++i) {
-            GameObject go = (GameObject) Instantiate(pooledObject, transform);
+            GameObject go = Instantiate(pooledObject, transform);
             go.SetActive(false);
             pool.Add(go);
         }
@@ -32,7 +32,7 @@ public sealed class RewardCoins : MonoBehaviour {
         }
 
         if (willGrow) {
-            GameObject go = (GameObject) Instantiate(pooledObject, transform);
+            GameObject go = Instantiate(pooledObject, transform);
             pool.Add(go);
             go.SetActive(false);
             return go;

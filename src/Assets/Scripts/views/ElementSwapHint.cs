@@ -51,7 +51,7 @@ public sealed class ElementSwapHint
     #region Helpers
     IEnumerator CoroutineRunning()
     {
-        yield return new WaitForSeconds(7);
+        yield return new WaitForSeconds(ViewConstant.SWAP_HINT_DELAY);
 
         this.hintTween = DOTween.Sequence();
         foreach (var elementToken in elementGroup)
@@ -62,7 +62,7 @@ public sealed class ElementSwapHint
         }
         this.hintTween
             .SetLoops(-1)
-            .AppendInterval(4.0f)
+            .AppendInterval(ViewConstant.SWAP_HINT_INTERVAL)
             .OnKill(()=> 
             {
                 this.hintTween = null;

@@ -99,7 +99,7 @@ public class LoadingView : View, ObserverInterface
 		while (t < duration)
 		{
 			Color color = Color.white;
-			color.a = (float)(showOrHide == false ? (1.0f - (t / duration)) : (t / duration));
+			color.a = showOrHide == false ? (1.0f - (t / duration)) : (t / duration);
 			loadingRingImage.color = color;
 				
 			yield return new WaitForEndOfFrame();

@@ -48,7 +48,7 @@ public sealed class LevelConfig
 		MapGoalToElement("ELEMENT_PEARL",				ElementType.CLAM_PEARL);			
 		MapGoalToElement("ELEMENT_DJEMBE_DRUM",			ElementType.BLOCKER_DJEMBE_DRUM);
 		MapGoalToElement("ELEMENT_CHANGING_COLOR",		ElementType.COLOR_CHANGING);
-		MapGoalToElement("ELEMENT_NEST",				ElementType.EGG_NEST, ElementColor.NONE, 3);
+		MapGoalToElement("ELEMENT_NEST",				ElementType.EGG_NEST, ElementColor.NONE, ElementEggNest.MAX_CHARGE);
 		MapGoalToElement("ELEMENT_CHEST_GEM",			ElementType.CHEST);
         MapGoalToElement("ELEMENT_KAKAPO",              ElementType.KAKAPO);
         MapGoalToElement("ELEMENT_TORCH",               ElementType.TORCH);
@@ -90,12 +90,12 @@ public sealed class LevelConfig
     
 
     private void MapGoalToElement(
-        string GoalType,                      
+        string goalType,                      
         ElementType elementType,
         ElementColor elementColor = ElementColor.NONE,
         int charge = 0
     ) {
-        var regex = new Regex(GoalType, RegexOptions.IgnoreCase);
+        var regex = new Regex(goalType, RegexOptions.IgnoreCase);
         GoalTypeToElemetTypeMap.Add(regex, new GoalDescriptor(elementType, (int) elementColor, charge));          
     }
 
@@ -284,8 +284,7 @@ public sealed class LevelConfig
     {
         var exceptColumns = new List<int>();
 
-        var raw = exceptColumnsRaw;
-        var matches = Regex.Matches(raw, @"\d+");
+        var matches = Regex.Matches(exceptColumnsRaw, @"\d+");
 
         foreach (Match m in matches)
         {
@@ -304,15 +303,13 @@ public sealed class LevelConfig
 
     private float castProbability(int percentage)
     {
-        var minValue = Math.Max(0, Math.Min(percentage, 100));
-        var value = (float)minValue / 100;
-        return value;
+        var clampedPercentage = Math.Max(0, Math.Min(percentage, 100));
+        return (float)clampedPercentage / 100;
     }
 
     private int[] getStarScores(LevelRawData levelRawData)
     {
-        var starScores = new int[] { levelRawData.firstStar, levelRawData.secondStar, levelRawData.thirdStar };
-        return starScores;
+        return new int[] { levelRawData.firstStar, levelRawData.secondStar, levelRawData.thirdStar };
     }
 
     private void InitObjective()

@@ -5,7 +5,7 @@ public sealed class ElementChest: ElementResistibleAbstract
 {
     const byte MAX_CHARGE = 1;
 
-    public ElementChest(): base(ElementType.CHEST, 1) {}
+    public ElementChest(): base(ElementType.CHEST, MAX_CHARGE) {}
 
     [Inject(ElementType.CHEST)]
     public override IPool elementPool { get; set; }

@@ -169,8 +169,7 @@ public sealed class ElementCreator {
 
     public List<ElementColor> GetAvaialableColors()
     {
-        List<ElementColor> availableColors = new List<ElementColor>(this.availableColors);
-        return availableColors;
+        return new List<ElementColor>(this.availableColors);
     }
 
     public void SetAvaialableColors(int[] collection)

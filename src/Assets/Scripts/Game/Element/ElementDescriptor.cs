@@ -31,11 +31,6 @@ public struct ElementDescriptor
 
     public static bool operator ==(ElementDescriptor a, ElementDescriptor b)
     {
-        if (((object)a == null) || ((object)b == null))
-        {
-            return false;
-        }
-
         // Return true if the fields match:
         return a.Equals(b);
     }

@@ -13,8 +13,7 @@ internal class ElementInstanceProvider : strange.framework.api.IInstanceProvider
 
     public T GetInstance<T>()
     {
-        T instance = (T)GetInstance(typeof(T));
-        return instance;
+        return (T)GetInstance(typeof(T));
     }
 
     public object GetInstance(System.Type key)

@@ -60,10 +60,10 @@ public sealed class ElementReplaceCommand : MatchGameCommand
                 addReplacement(1);
             }
 
-            ElementReplacement match = replacementStack.Pop();
-            match.source = source;
-            match.destination = destination;
-            replacementList.Add(match);
+            ElementReplacement replacement = replacementStack.Pop();
+            replacement.source = source;
+            replacement.destination = destination;
+            replacementList.Add(replacement);
         }
     }
 
@@ -73,23 +73,23 @@ public sealed class ElementReplaceCommand : MatchGameCommand
 
         while (replacementList.Count() > 0)
         {
-            var match = replacementList[0];
+            var replacement = replacementList[0];
 
-            if (match != null && match.source != null && match.source.IsActive() && match.destination != null)
+            if (replacement != null && replacement.source != null && replacement.source.IsActive() && replacement.destination != null)
             {
-                CellHolder holder = match.source.Holder;
+                CellHolder holder = replacement.source.Holder;
 
-                grid.RemoveElement(match.source);
+                grid.RemoveElement(replacement.source);
 
-                grid.setElement(match.destination, holder);
-                match.destination.SetElementActive();
+                grid.setElement(replacement.destination, holder);
+                replacement.destination.SetElementActive();
 
-                activityReplacement.Add(match.destination);
-                viewInterface.elementReplacingStart(match.toElementReplaceData());
+                activityReplacement.Add(replacement.destination);
+                viewInterface.elementReplacingStart(replacement.toElementReplaceData());
             }
             replacementList.RemoveAt(0);
-            match.clear();
-            replacementStack.Push(match);
+            replacement.clear();
+            replacementStack.Push(replacement);
         }
     }
 

@@ -39,16 +39,16 @@ public sealed class ElementSpider: ElementResistibleAbstract
     {
         if (plank != null && plank.ContainsSpider(this))
         {
-            ElementSpiderPlank thatPlank = plank;
-            ElementSpiderPlank thisPlank = mechanic.FindPlankNextToCell(thatPlank.Holder);
-            if (thisPlank != null && thisPlank.GetCharge() >= thatPlank.GetCharge())
+            ElementSpiderPlank currentPlank = plank;
+            ElementSpiderPlank nextPlank = mechanic.FindPlankNextToCell(currentPlank.Holder);
+            if (nextPlank != null && nextPlank.GetCharge() >= currentPlank.GetCharge())
             {
                 SetElementActive();
 
-                thatPlank.SetSpider(null);
-                thisPlank.SetSpider(this);
+                currentPlank.SetSpider(null);
+                nextPlank.SetSpider(this);
 
-                viewInterface.SwapSpiderBetweenPlanks(thatPlank.Token, thisPlank.Token);
+                viewInterface.SwapSpiderBetweenPlanks(currentPlank.Token, nextPlank.Token);
             }
         }
     }

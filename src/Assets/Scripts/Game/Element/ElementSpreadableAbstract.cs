@@ -2,9 +2,9 @@ using System;
 
 public abstract class ElementSpreadableAbstract : ElementChargeableAbstract
 {
-    public ElementSpreadableAbstract(ElementType elementType, int maxCharge, int MaxSpreads) : base(elementType, maxCharge)
+    public ElementSpreadableAbstract(ElementType elementType, int maxCharge, int maxSpreads) : base(elementType, maxCharge)
     {
-        spreadQuantity = new SpreadQuantity(MaxSpreads);
+        spreadQuantity = new SpreadQuantity(maxSpreads);
     }
 
     public abstract MechanicSpreadableAbstract mechanic { get; set; }

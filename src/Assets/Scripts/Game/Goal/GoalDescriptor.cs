@@ -34,11 +34,6 @@ public struct GoalDescriptor
 
     public static bool operator ==(GoalDescriptor a, GoalDescriptor b)
     {
-        if (ReferenceEquals(a, null) || ReferenceEquals(b, null))
-        {
-            return false;
-        }
-
         // Return true if the fields match:
         return a.Equals(b);
     }

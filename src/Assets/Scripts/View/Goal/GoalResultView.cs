@@ -26,7 +26,7 @@ public sealed class GoalResultView : GoalView
         }
         else
         {
-            SetAmountText(((GoalData)goalData).plan + "/" + ((GoalData)goalData).plan);
+            SetAmountText(goalData.plan + "/" + goalData.plan);
         }
     }
 }

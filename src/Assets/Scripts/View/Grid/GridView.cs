@@ -511,7 +511,7 @@ public sealed class GridView : View
 
         if (data.cells.Count > 0)
         {
-            GameObject cellLayer = EnsureGridLayer(0);
+            GameObject cellLayer = EnsureGridLayer((int)LayerOffset.CELLS);
 
             GameObject backDump = new GameObject("Back Dump");
             backDump.transform.SetParent(cellLayer.transform);
@@ -799,7 +799,7 @@ public sealed class GridView : View
                 originView.transform.SetSiblingIndex(destinationIndex);
             }
 
-            float duration = TransformMoveDuration(0.11f, originView.transform.position, destinationView.transform.position);
+            float duration = TransformMoveDuration(ViewConstant.ELEMENT_MOVING_ANIMATION_DURATION, originView.transform.position, destinationView.transform.position);
 
             DOTween.Sequence()
                 .Append(originView.transform.DOMove(destinationView.transform.position, duration))

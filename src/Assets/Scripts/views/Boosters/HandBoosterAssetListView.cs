@@ -34,7 +34,7 @@ public sealed class HandBoosterAssetListView : View {
         GameObject itemPrefab = getPrefab();
         if (itemPrefab != null)
         {
-            GameObject instance = (GameObject)Instantiate(itemPrefab);
+            GameObject instance = Instantiate(itemPrefab);
             handBoosterAssetMap[target] = instance;
             IEnumerator initCoroutine = initItem(instance, target, amount);
             StartCoroutine(initCoroutine);
@@ -65,8 +65,8 @@ public sealed class HandBoosterAssetListView : View {
         GameObject prefab = null;
         if (Prefab != null)
         {
-            HandBoosterAssetView prefabVIew = Prefab.GetComponent<HandBoosterAssetView>();
-            if (prefabVIew != null)
+            HandBoosterAssetView prefabView = Prefab.GetComponent<HandBoosterAssetView>();
+            if (prefabView != null)
             {
                 prefab = Prefab;
             }
@@ -139,14 +139,14 @@ public sealed class HandBoosterAssetListView : View {
 
     public HandBoosterAssetView getHandBoosterAssetView(BoosterType target)
     {
-        HandBoosterAssetView matchGameView = null;
+        HandBoosterAssetView handBoosterAssetView = null;
         GameObject handBoosterAssetObject = null;
         bool entryExist = handBoosterAssetMap.TryGetValue(target, out handBoosterAssetObject);
         if (entryExist && handBoosterAssetObject != null)
         {
-            matchGameView = handBoosterAssetObject.GetComponent<HandBoosterAssetView>();
+            handBoosterAssetView = handBoosterAssetObject.GetComponent<HandBoosterAssetView>();
         }
-        return matchGameView;
+        return handBoosterAssetView;
     }
 
     public void onHandBoosterAssetAmountChanged(BoosterType target, int amount)

@@ -19,7 +19,7 @@ public sealed class MechanicSpider : MechanicElementAbstract
 		spiderPlankPool = this.elementCreator.getElementPool (ElementType.SPIDER_PLANK);
 	}
 
-	public IElement CreateSpiderPlank (int charge = 2)
+	public IElement CreateSpiderPlank (int charge = ElementSpiderPlank.MAX_CHARGE)
 	{
 		IElement element = null;
 		if (spiderPlankPool != null) {
