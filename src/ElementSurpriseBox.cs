@@ -50,12 +50,10 @@ public sealed class ElementSurpriseBox : ElementResistibleAbstract, IElementMova
 
     private IElement createSurprise()
     {
-        float   booster_probability = UnityEngine.Random.Range(0.0f, 1.0f);
+        float   random_value = UnityEngine.Random.Range(0.0f, 1.0f);
         
-        IElement   surprise    = (booster_probability < mechanic.BoosterProbability) ?
+        return (random_value < mechanic.BoosterProbability) ?
                                 createBooster() : createSpecialElement();
-
-        return surprise;
     }
     
     private IElement createBooster()
@@ -68,8 +66,6 @@ public sealed class ElementSurpriseBox : ElementResistibleAbstract, IElementMova
 
     private IElement createSpecialElement()
     {
-        IElement       special_element = elementCreator.createCocos();
-
-        return special_element;
+        return elementCreator.createCocos();
     }
 }

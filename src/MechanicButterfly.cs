@@ -84,7 +84,7 @@ public sealed class MechanicButterfly : MechanicSpawnableAbstract
 
     private  void    SpawnElements()
     {
-        float   sp  = UnityEngine.Random.Range(0.0f, 1.0f);
+        float   chance  = UnityEngine.Random.Range(0.0f, 1.0f);
 
         for (int i = 0, imax = grid.ColumnCount; i < imax; ++i)
         {
@@ -106,7 +106,7 @@ public sealed class MechanicButterfly : MechanicSpawnableAbstract
 
                 while (spawnedButterfly == null)
                 {
-                    spawnedButterfly    = Spawn(holder.rc, sp);
+                    spawnedButterfly    = Spawn(holder.rc, chance);
 
                     if (spawnedButterfly == null)
                         break;

@@ -53,10 +53,10 @@ public sealed class MechanicCalendar : MechanicElementAbstract
 
         var topElement = grid.getTopElement(rc);
 
-        var protegee = topElement as IElementCageable;
+        var cage = topElement as IElementCageable;
 
-        if (protegee != null)
-            topElement = protegee.getProtegee();
+        if (cage != null)
+            topElement = cage.getProtegee();
 
         retval = (topElement == null || ((topElement.Type != ElementType.BLOCKER_BUSH) &&
                     (topElement.Type != ElementType.BLOCKER_STONE)));

@@ -5,7 +5,7 @@ public sealed class MechanicGeyser : MechanicSpreadableAbstract
     }
 
 
-    public IElement CreateGeyser(int spreadQuantity, int charge = 2)
+    public IElement CreateGeyser(int spreadQuantity, int charge = ElementGeyser.CHARGE.DEFAULT)
     {
         IElement geyser = base.createElement(charge);
 

@@ -39,13 +39,13 @@ public abstract class MechanicSinker : MechanicSpawnableAbstract
 
         if (base.canClear(element) && grid.ContainsElement(element))
         {
-            bool isSingle = false;
+            bool hasCellBelow = false;
             int i = element.RC.row + 1;
 
-            for (; !isSingle && i < grid.RowCount; ++i)
-                isSingle = grid[i, element.RC.column] != null;
+            for (; !hasCellBelow && i < grid.RowCount; ++i)
+                hasCellBelow = grid[i, element.RC.column] != null;
 
-            retval = !isSingle;
+            retval = !hasCellBelow;
         }
 
         return retval;

@@ -142,7 +142,7 @@ public class ServicesTests
 	}
 
 	[Fact]
-	public void InvitingAskingForAndSendingLivesGoOutAsAppRequests()
+	public void InvitingAndAskingForLivesGoOutAsAppRequests()
 	{
 		Play.Boot(HDRoomRoot.SCENE);
 		try

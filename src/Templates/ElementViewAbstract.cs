@@ -156,7 +156,7 @@ public abstract class ElementViewAbstract : MatchGameViewAbstract
     protected virtual void OnEndMovingJump(Sequence sequence, bool isWaterTrack = false)
     {
         if (!isWaterTrack)
-            sequence.Append(this.transform.DOPunchPosition(ViewConstant.JUMP_PUNCH, 0.25f).SetEase(Ease.InBack));
+            sequence.Append(this.transform.DOPunchPosition(ViewConstant.JUMP_PUNCH, ViewConstant.JUMP_DURATION).SetEase(Ease.InBack));
     }
 
     protected virtual void OnCompleteMoving()
@@ -186,7 +186,7 @@ public abstract class ElementViewAbstract : MatchGameViewAbstract
 
                 dstPosition = this.gridView.convertToPosition(this.Holder);
 
-                var duration = this.gridView.TransformMoveDuration(0.11f, srcPosition, dstPosition);
+                var duration = this.gridView.TransformMoveDuration(ViewConstant.ELEMENT_MOVING_ANIMATION_DURATION, srcPosition, dstPosition);
                 if (isComplete)
                 {
                     isComplete = false;
@@ -246,7 +246,7 @@ public abstract class ElementViewAbstract : MatchGameViewAbstract
         }
         if (duration == 0.0f)
         {
-            duration = bezierType == BezierType.CUBIC ? 1.3f : 0.5f;
+            duration = bezierType == BezierType.CUBIC ? ViewConstant.ELEMENT_FLY_TO_GOAL_CUBIC_DURATION : ViewConstant.ELEMENT_FLY_TO_GOAL_DURATION;
         }
 
         Vector3 offset = Vector3.zero;
@@ -360,11 +360,9 @@ public abstract class ElementViewAbstract : MatchGameViewAbstract
     #region Aesthetical Tweens
     public bool HasHintPlaying()
     {
-        var output = this.hintTween != null
+        return this.hintTween != null
                     && this.hintTween.IsActive()
                     && this.hasHintPlaying;
-
-        return output;
     }
 
     public Tween CreateTouchTween()
@@ -373,7 +371,7 @@ public abstract class ElementViewAbstract : MatchGameViewAbstract
 
         if (!this.HasHintPlaying() && this.isSwappable)
         {
-            float animationTime = 0.7f;
+            float animationTime = ViewConstant.ELEMENT_TOUCHED_ANIMATION_DURATION;
             float backwardTime = animationTime / 5.5f;
             float forwardTime = animationTime - backwardTime;
     
@@ -390,8 +388,8 @@ public abstract class ElementViewAbstract : MatchGameViewAbstract
 
     public Tween CreateHintTween(Sequence jointSequence)
     {
-        this.hintTween = this.transform.DOPunchScale(ViewConstant.ELEMENT_SCALE_PUNCH, 0.3f, 1, 1f)
-                                .SetLoops(3)
+        this.hintTween = this.transform.DOPunchScale(ViewConstant.ELEMENT_SCALE_PUNCH, ViewConstant.SWAP_HINT_DURATION, 1, 1f)
+                                .SetLoops(ViewConstant.SWAP_HINT_LOOPS)
                                 .OnUpdate(this.OnHintUpdate)
                                 .OnComplete(this.OnHintComplete)
                                 .OnKill(this.OnHintKill);

@@ -18,7 +18,7 @@ public class GridData
 
 	public bool IsTheTopMostCell(CellRC rc) {
 		CellRC heightCheckRC = rc;
-		bool isTopMostCell = false;
+		bool hasCellAbove = false;
 
 		while(heightCheckRC.row > 0) {
 			heightCheckRC = (CellRC)(heightCheckRC - Vector2.up);
@@ -30,11 +30,11 @@ public class GridData
 				}
 			}
 			if(found) {
-				isTopMostCell = true;
+				hasCellAbove = true;
 				break;
 			}
 		}
-		if(!isTopMostCell) {
+		if(!hasCellAbove) {
 			return true;
 		}
 		return false;

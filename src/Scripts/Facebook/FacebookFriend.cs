@@ -24,12 +24,12 @@ public class FacebookFriend
     // Returns the highest passed level of this Friend
     public LevelNumber GetHighestLevel()
     {
-        LevelNumber lvl = (LevelNumber)(-1);
-        foreach (LevelNumber i in scoreMap.Keys)
+        LevelNumber highestLevel = (LevelNumber)(-1);
+        foreach (LevelNumber level in scoreMap.Keys)
         {
-            lvl = (LevelNumber)Mathf.Max((int)lvl, (int)i);
+            highestLevel = (LevelNumber)Mathf.Max((int)highestLevel, (int)level);
         }
-        return lvl;
+        return highestLevel;
     }
 
     // Returns Facebook ID of this Facebook Friend

@@ -40,10 +40,10 @@ public class FacebookFriendAppRequestView : MonoBehaviour
 		SetAvatar(sprite);
 	}
 
-	public void SetStartingScale(float f)
+	public void SetStartingScale(float scale)
 	{
-		startingScale = f;
-		transform.localScale = Vector3.one * f;
+		startingScale = scale;
+		transform.localScale = Vector3.one * scale;
 	}
 
 	public void OnSelect()

@@ -98,15 +98,15 @@ public class FacebookManager
             }
             else
             {
-                object obj;
-                if (result.ResultDictionary.TryGetValue("id", out obj))
+                object id;
+                if (result.ResultDictionary.TryGetValue("id", out id))
                 {
-                    fbid = (string)obj;
+                    fbid = (string)id;
                 }
-                object obj2;
-                if (result.ResultDictionary.TryGetValue("first_name", out obj2))
+                object firstName;
+                if (result.ResultDictionary.TryGetValue("first_name", out firstName))
                 {
-                    fbname = (string)obj2;
+                    fbname = (string)firstName;
                 }
                 loadSelfDataFromServerCommand.Execute();
 
@@ -127,7 +127,7 @@ public class FacebookManager
             !result.Cancelled &&
             result.Texture != null)
         {
-            profilePicture = Sprite.Create(result.Texture, new Rect(0f, 0f, (float)result.Texture.width, (float)result.Texture.height), Vector2.one / 2f);
+            profilePicture = Sprite.Create(result.Texture, new Rect(0f, 0f, result.Texture.width, result.Texture.height), Vector2.one / 2f);
 
             if (callback != null)
             {
@@ -140,7 +140,7 @@ public class FacebookManager
     {
         if (this.IsLoggedIn())
         {
-            FB.API(GraphUtil.GetPictureQuery("me", new int?(PICTURE_WIDE), new int?(PICTURE_WIDE), null, false), HttpMethod.GET, r => this.OnSelfProfilePictureRequest(r, callback), null);
+            FB.API(GraphUtil.GetPictureQuery("me", PICTURE_WIDE, PICTURE_WIDE, null, false), HttpMethod.GET, r => this.OnSelfProfilePictureRequest(r, callback), null);
         }
     }
 
@@ -151,7 +151,7 @@ public class FacebookManager
             !result.Cancelled &&
             result.Texture != null)
         {
-            Sprite sprite = Sprite.Create(result.Texture, new Rect(0f, 0f, (float)result.Texture.width, (float)result.Texture.height), Vector2.one / 2f);
+            Sprite sprite = Sprite.Create(result.Texture, new Rect(0f, 0f, result.Texture.width, result.Texture.height), Vector2.one / 2f);
 
             SetFacebookFriendProfilePicture(facebookID, sprite, callback);
         }
@@ -161,11 +161,11 @@ public class FacebookManager
     {
         if (this.IsLoggedIn())
         {
-            FB.API(GraphUtil.GetPictureQuery(facebookID, new int?(PICTURE_WIDE), new int?(PICTURE_WIDE), null, false), HttpMethod.GET, r => this.OnFacebookFriendProfilePictureRequest(r, facebookID, callback), null);
+            FB.API(GraphUtil.GetPictureQuery(facebookID, PICTURE_WIDE, PICTURE_WIDE, null, false), HttpMethod.GET, r => this.OnFacebookFriendProfilePictureRequest(r, facebookID, callback), null);
         }
     }
 
-    public void LoadFacebookFriends(Action<FacebookFriend> callback1 = null, Action<FacebookFriend> callback2 = null)
+    public void LoadFacebookFriends(Action<FacebookFriend> onFriendDataLoaded = null, Action<FacebookFriend> onProfilePictureLoaded = null)
     {
         if (this.IsLoggedIn())
         {
@@ -180,19 +180,19 @@ public class FacebookManager
                     return;
                 }
 
-                object obj;
-                if (result.ResultDictionary.TryGetValue("data", out obj))
+                object friendList;
+                if (result.ResultDictionary.TryGetValue("data", out friendList))
                 {
                     // Get all available friends
-                    foreach (object item in (List<object>)obj)
+                    foreach (object item in (List<object>)friendList)
                     {
                         Dictionary<string, object> dictionary = (Dictionary<string, object>)item;
 
                         // This friend's facebook id
-                        object onjectForFbid = dictionary["id"];
-                        if (onjectForFbid != null)
+                        object idValue = dictionary["id"];
+                        if (idValue != null)
                         {
-                            string facebookID = (string)onjectForFbid;
+                            string facebookID = (string)idValue;
                             string fbid_md5 = Utils.Md5Sum(facebookID);
 
                             // This friend's facebook name
@@ -202,10 +202,10 @@ public class FacebookManager
                             AddFacebookFriend(new FacebookFriend(fbid_md5, facebookName));
 
                             // load data of this friend from server
-                            loadFriendDataFromServerCommand.Execute(facebookID, callback1);
+                            loadFriendDataFromServerCommand.Execute(facebookID, onFriendDataLoaded);
 
                             // load profile picture of this friend from Facebook
-                            LoadFacebookFriendProfilePicture(facebookID, callback2);
+                            LoadFacebookFriendProfilePicture(facebookID, onProfilePictureLoaded);
                         }
                     }
                 }
@@ -273,11 +273,11 @@ public class FacebookManager
                     return;
                 }
 
-                object obj;
-                if (result.ResultDictionary.TryGetValue("data", out obj))
+                object requestList;
+                if (result.ResultDictionary.TryGetValue("data", out requestList))
                 {
                     // for all requests
-                    foreach (object objAppRequest in (List<object>)obj)
+                    foreach (object objAppRequest in (List<object>)requestList)
                     {
                         Dictionary<string, object> dictionaryForAppRequest = (Dictionary<string, object>)objAppRequest;
 

@@ -40,8 +40,8 @@ public class DatabaseManager
         fbid_md5 = Utils.Md5Sum(FacebookManager.fbid);
         form.AddField("FBID", fbid_md5);
         string url = "http://" + SERVER_NAME + "/" + handle + "/";
-        UnityWebRequest w = UnityWebRequest.Post(url, form);
-        w.Send();
+        UnityWebRequest request = UnityWebRequest.Post(url, form);
+        request.Send();
     }
 
     public void SaveSelfData()
@@ -265,7 +265,7 @@ public class DatabaseManager
         WWWForm form = new WWWForm();
         form.AddField("ID", commandId);
         string url = "http://" + SERVER_NAME + "/DeleteServerCommand/";
-        UnityWebRequest w = UnityWebRequest.Post(url, form);
-        w.Send();
+        UnityWebRequest request = UnityWebRequest.Post(url, form);
+        request.Send();
     }
 }

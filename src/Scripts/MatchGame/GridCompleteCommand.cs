@@ -177,13 +177,13 @@ public sealed class GridCompleteCommand : MatchGameCommand {
 			rc.column ++ ;
 		}
 
-		AlghorytmFillUpColumn() ;
-		AlghorytmFillUpColumn( true ) ;
+		FillUpColumns() ;
+		FillUpColumns( true ) ;
 
 		return elementRouteMap.Count() > 0 ;
 	}
 
-	void AlghorytmFillUpColumn( bool rollElement = false )
+	void FillUpColumns( bool rollElement = false )
 	{
 		InitColumnsToComplete() ;
 		while(columnsToComplete.Count > 0) {

@@ -44,21 +44,21 @@ public class MechanicSpawnableAbstract : MechanicElementAbstract, MechanicSpawna
 	}
 
 	private bool CellIsSpawning (CellRC rc) {
-		bool aborning = false;
+		bool isSpawning = false;
 		if(grid.hasCell(rc) && this.IsColumnSpawnable(rc.column)) {
 			switch (this.spawningBorder) {
 				case SpawningBorder.TOP:
-					aborning = rc.Equals(grid.GetColumnTopCell(rc.column).rc);
+					isSpawning = rc.Equals(grid.GetColumnTopCell(rc.column).rc);
 					break;
 				case SpawningBorder.BOTTOM:
-					aborning = rc.Equals(grid.GetColumnBottomCell(rc.column).rc);
+					isSpawning = rc.Equals(grid.GetColumnBottomCell(rc.column).rc);
 					break;
 				default:
-					aborning = rc.Equals(CellHolder.Undefined.rc);
+					isSpawning = rc.Equals(CellHolder.Undefined.rc);
 					break;
 			}
 		}
-		return aborning;
+		return isSpawning;
 	}
 
 	public bool CanSpawn (SpawningBorder border) {

@@ -7,14 +7,14 @@ public sealed class LevelGoal
 	private int fact;
 	public LevelGoal(GoalDescriptor descriptor, int amount = 0) {
 		token = Token.create();
-		this.ElementDescriptor = descriptor;
+		this.Descriptor = descriptor;
 		this.plan = amount;
 		this.fact = 0;
 	}
 
 	public Token Token { get { return this.token; } }
 
-	public GoalDescriptor ElementDescriptor { get; private set; }
+	public GoalDescriptor Descriptor { get; private set; }
 
 	public void ResetFact () {
 		this.fact = 0;
@@ -29,14 +29,14 @@ public sealed class LevelGoal
 	}
 
 	public bool assert (GoalDescriptor goalDescriptor) {
-		return this.ElementDescriptor.elementType == goalDescriptor.elementType
-			&& (this.ElementDescriptor.elementType != ElementType.SIMPLE || this.ElementDescriptor.elementColor == goalDescriptor.elementColor);
+		return this.Descriptor.elementType == goalDescriptor.elementType
+			&& (this.Descriptor.elementType != ElementType.SIMPLE || this.Descriptor.elementColor == goalDescriptor.elementColor);
 	}
 
 	public GoalData ToGoalData () {
 		return new GoalData {
 			token = this.Token,
-			descriptor = this.ElementDescriptor,
+			descriptor = this.Descriptor,
 			plan = this.plan,
 			fact = this.fact
 		};

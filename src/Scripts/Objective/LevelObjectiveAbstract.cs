@@ -16,7 +16,7 @@ public abstract class LevelObjectiveAbstract : LevelObjectiveInterface
 
 	public IEnumerable<LevelGoal> Goals { get { return this.goalsList; } }
 
-	public virtual void restGoalProgress ()	{
+	public virtual void resetGoalProgress ()	{
 		foreach(LevelGoal goal in this.goalsList) {
 			goal.ResetFact();
 		}

@@ -100,7 +100,7 @@ public class Player : ObserverInterface
 
 	#endregion
 
-	public void Increaselife()
+	public void IncreaseLife()
 	{
 		int addedlife = 1;
 		double additionalSecond = 0;
@@ -152,7 +152,7 @@ public class Player : ObserverInterface
 		playerLifeTimer.Tick(this.Lives, this.LifeIncreased);
 	}
 
-	const string PLAYER_UNLOKED_ROOM = "MaxUnlockedRoom";
+	const string PLAYER_UNLOCKED_ROOM = "MaxUnlockedRoom";
 	private const string PLAYER_PREFS_LEVEL_SCORE_LIST = "PlayerScoreList";
 	private const char PLAYER_PREFS_LEVEL_SCORE_LIST_SEPARATOR = ',';
 	private const string PLAYER_PREFS_LEVEL_STARS_LIST = "PlayerStarsList";
@@ -253,14 +253,14 @@ public class Player : ObserverInterface
 		{
 			if (PlayerPrefs.HasKey("FreeCoinLastAcquisitionTime"))
 			{
-				long temp = System.Convert.ToInt64(PlayerPrefs.GetString("FreeCoinLastAcquisitionTime"));
-				return DateTime.FromBinary(temp);
+				long binaryTime = System.Convert.ToInt64(PlayerPrefs.GetString("FreeCoinLastAcquisitionTime"));
+				return DateTime.FromBinary(binaryTime);
 			}
 			else
 			{
-				DateTime v = new DateTime(2018, 1, 1);
-				PlayerPrefs.SetString("FreeCoinLastAcquisitionTime", v.ToBinary().ToString());
-				return v;
+				DateTime defaultTime = new DateTime(2018, 1, 1);
+				PlayerPrefs.SetString("FreeCoinLastAcquisitionTime", defaultTime.ToBinary().ToString());
+				return defaultTime;
 			}
 		}
 
@@ -329,12 +329,12 @@ public class Player : ObserverInterface
 	{
 		get
 		{
-			return PlayerPrefs.GetInt(PLAYER_UNLOKED_ROOM, 1);
+			return PlayerPrefs.GetInt(PLAYER_UNLOCKED_ROOM, 1);
 		}
 		set
 		{
 
-			PlayerPrefs.SetInt(PLAYER_UNLOKED_ROOM, value);
+			PlayerPrefs.SetInt(PLAYER_UNLOCKED_ROOM, value);
 
 		}
 	}
@@ -365,10 +365,10 @@ public class Player : ObserverInterface
 	private List<int> CreateLevelScoreList()
 	{
 		List<int> list = new List<int>();
-		string thePlayListString = PlayerPrefs.GetString(PLAYER_PREFS_LEVEL_SCORE_LIST, string.Empty);
-		if (thePlayListString != string.Empty)
+		string scoreListString = PlayerPrefs.GetString(PLAYER_PREFS_LEVEL_SCORE_LIST, string.Empty);
+		if (scoreListString != string.Empty)
 		{
-			string[] items = thePlayListString.Split(PLAYER_PREFS_LEVEL_SCORE_LIST_SEPARATOR);
+			string[] items = scoreListString.Split(PLAYER_PREFS_LEVEL_SCORE_LIST_SEPARATOR);
 			if (items != null && items.Length > 0)
 			{
 				int length = items.Length;
@@ -385,10 +385,10 @@ public class Player : ObserverInterface
 	private List<int> CreateLevelStarsList()
 	{
 		List<int> list = new List<int>();
-		string thePlayListString = PlayerPrefs.GetString(PLAYER_PREFS_LEVEL_STARS_LIST, string.Empty);
-		if (thePlayListString != string.Empty)
+		string starsListString = PlayerPrefs.GetString(PLAYER_PREFS_LEVEL_STARS_LIST, string.Empty);
+		if (starsListString != string.Empty)
 		{
-			string[] items = thePlayListString.Split(PLAYER_PREFS_LEVEL_STARS_LIST_SEPARATOR);
+			string[] items = starsListString.Split(PLAYER_PREFS_LEVEL_STARS_LIST_SEPARATOR);
 			if (items != null && items.Length > 0)
 			{
 				int length = items.Length;
@@ -550,16 +550,16 @@ public class Player : ObserverInterface
 			}
 			this.scoreList.Add(score);
 		}
-		string thePlayListString = string.Empty;
+		string scoreListString = string.Empty;
 		for (int i = 0; i < this.scoreList.Count; i++)
 		{
 			if (i > 0)
 			{
-				thePlayListString += PLAYER_PREFS_LEVEL_SCORE_LIST_SEPARATOR;
+				scoreListString += PLAYER_PREFS_LEVEL_SCORE_LIST_SEPARATOR;
 			}
-			thePlayListString += this.scoreList[i];
+			scoreListString += this.scoreList[i];
 		}
-		PlayerPrefs.SetString(PLAYER_PREFS_LEVEL_SCORE_LIST, thePlayListString);
+		PlayerPrefs.SetString(PLAYER_PREFS_LEVEL_SCORE_LIST, scoreListString);
 	}
 
 	public int GetStars(LevelNumber levelNumber)
@@ -589,16 +589,16 @@ public class Player : ObserverInterface
 			}
 			this.starsList.Add(stars);
 		}
-		string thePlayListString = string.Empty;
+		string starsListString = string.Empty;
 		for (int i = 0; i < this.starsList.Count; i++)
 		{
 			if (i > 0)
 			{
-				thePlayListString += PLAYER_PREFS_LEVEL_STARS_LIST_SEPARATOR;
+				starsListString += PLAYER_PREFS_LEVEL_STARS_LIST_SEPARATOR;
 			}
-			thePlayListString += this.starsList[i];
+			starsListString += this.starsList[i];
 		}
-		PlayerPrefs.SetString(PLAYER_PREFS_LEVEL_STARS_LIST, thePlayListString);
+		PlayerPrefs.SetString(PLAYER_PREFS_LEVEL_STARS_LIST, starsListString);
 	}
 
 	public List<int> GetScoreList()
@@ -625,14 +625,14 @@ public class Player : ObserverInterface
 
 	public int GetLevelDifficulty(LevelNumber levelNumber)
 	{
-		int val = 0;
+		int difficulty = 0;
 
 		if (levelDifficulties.ContainsKey(levelNumber))
 		{
-			val = levelDifficulties[levelNumber];
+			difficulty = levelDifficulties[levelNumber];
 		}
 			
-		return val;
+		return difficulty;
 	}
 
 	public bool IsLevelLocked(LevelNumber levelNumber)
@@ -645,8 +645,8 @@ public class Player : ObserverInterface
 
 	public bool IsTutorialViewed(LevelNumber levelNumber)
 	{
-		int key = PlayerPrefs.GetInt("TutorialViewed_" + levelNumber.ToString(), 0);
-		return key == 1;
+		int viewed = PlayerPrefs.GetInt("TutorialViewed_" + levelNumber.ToString(), 0);
+		return viewed == 1;
 	}
 
 	public void SetTutorialViewed(LevelNumber levelNumber)
@@ -656,8 +656,8 @@ public class Player : ObserverInterface
 
 	public bool RoomRewardIsClaimed(int roomNumber)
 	{
-		int key = PlayerPrefs.GetInt("RoomRewardClaimed_" + roomNumber.ToString(), 0);
-		return key == 1;
+		int claimed = PlayerPrefs.GetInt("RoomRewardClaimed_" + roomNumber.ToString(), 0);
+		return claimed == 1;
 	}
 
 	public void SetRoomRewardClaimed(int roomNumber)
@@ -672,8 +672,8 @@ public class Player : ObserverInterface
 
 	public bool LevelRewardIsClaimed(LevelNumber levelNumber)
 	{
-		int key = PlayerPrefs.GetInt("LevelRewardClaimed_" + levelNumber.ToString(), 0);
-		return key == 1;
+		int claimed = PlayerPrefs.GetInt("LevelRewardClaimed_" + levelNumber.ToString(), 0);
+		return claimed == 1;
 	}
 
 	public void SetLevelRewardClaimed(LevelNumber levelNumber)

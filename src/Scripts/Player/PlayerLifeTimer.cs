@@ -48,6 +48,6 @@ public sealed class PlayerLifeTimer : ObservationSubject
 	{
 		currentLife = 0;
 		state = State.COMPLETE;
-		player.Increaselife();
+		player.IncreaseLife();
 	}
 }

@@ -13,7 +13,7 @@ public sealed class PopupCoinQuestCongratsCommand : PopupCommand
 	public void Open(TweenCallback callback = null)
 	{
 		CoinQuestCongratsView coinQuestCongratsView = Create<CoinQuestCongratsView>(PopupType.COIN_QUEST_CONGRATS);
-		coinQuestCongratsView.transform.localPosition = new Vector3(coinQuestCongratsView.transform.localPosition.x, coinQuestCongratsView.transform.localPosition.y, 10f - (float)popups.Count * 0.1f);
+		coinQuestCongratsView.transform.localPosition = new Vector3(coinQuestCongratsView.transform.localPosition.x, coinQuestCongratsView.transform.localPosition.y, ViewConstant.POPUP_DEPTH - popups.Count * 0.1f);
 		player.Gems += 15;
 		player.IncreaseBoosterAsset(BoosterType.HUMMER);
 		player.IncreaseBoosterAsset(BoosterType.BRUSH);

@@ -39,60 +39,60 @@ public class PopupCommand : ObservationSubject
 		{
 			popupType = PopupType.LEVEL_COMPLETED_HARD;
 		}
-		PV val = Create<PV>(popupType);
-		if ((UnityEngine.Object)val != (UnityEngine.Object)null)
+		PV popupView = Create<PV>(popupType);
+		if (popupView != null)
 		{
-			val.transform.localPosition = new Vector3(val.transform.localPosition.x, val.transform.localPosition.y, 10f - (float)popups.Count * 0.1f);
-			if (val is LevelDetailView)
+			popupView.transform.localPosition = new Vector3(popupView.transform.localPosition.x, popupView.transform.localPosition.y, ViewConstant.POPUP_DEPTH - popups.Count * 0.1f);
+			if (popupView is LevelDetailView)
 			{
-				(val as LevelDetailView).Show(player, true);
+				(popupView as LevelDetailView).Show(player, true);
 				player.RefreshBoosterAssets();
 			}
-			else if (val is LevelDetailMatchView)
+			else if (popupView is LevelDetailMatchView)
 			{
-				(val as LevelDetailMatchView).Show(player, true);
+				(popupView as LevelDetailMatchView).Show(player, true);
 				player.RefreshBoosterAssets();
 			}
-			else if (val is LevelFailedView)
+			else if (popupView is LevelFailedView)
 			{
 				levelEscapeCommand.Execute();
-				(val as LevelFailedView).Show(player.LevelNumber, player.Lives);
+				(popupView as LevelFailedView).Show(player.LevelNumber, player.Lives);
 			}
-			else if (val is OutOfMovesView)
+			else if (popupView is OutOfMovesView)
 			{
 				playerGems.SetAmount(player.Gems, false);
-				(val as OutOfMovesView).Show(30 * (int)Mathf.Pow(2f, player.extraMovesCount), HDGlobal.LevelConfig.Objective.ToLevelObjectiveData());
+				(popupView as OutOfMovesView).Show(30 * (int)Mathf.Pow(2f, player.extraMovesCount), HDGlobal.LevelConfig.Objective.ToLevelObjectiveData());
 			}
-			else if (val is GemShopView)
+			else if (popupView is GemShopView)
 			{
-				(val as GemShopView).Show(player.Gems);
+				(popupView as GemShopView).Show(player.Gems);
 			}
-			else if (val is LifeShopView)
+			else if (popupView is LifeShopView)
 			{
-				(val as LifeShopView).Show(Mathf.Max(5 - player.Lives, 0));
+				(popupView as LifeShopView).Show(Mathf.Max(5 - player.Lives, 0));
 			}
-			else if (val is PreBoosterShopView)
+			else if (popupView is PreBoosterShopView)
 			{
-				(val as PreBoosterShopView).Show(NewBoosterShopView.boosterType);
+				(popupView as PreBoosterShopView).Show(NewBoosterShopView.boosterType);
 			}
-			else if (val is NewBoosterShopView)
+			else if (popupView is NewBoosterShopView)
 			{
-				(val as NewBoosterShopView).Show(NewBoosterShopView.boosterType);
+				(popupView as NewBoosterShopView).Show(NewBoosterShopView.boosterType);
 			}
 			else
 			{
-				val.Show(onShown);
+				popupView.Show(onShown);
 			}
 		}
-		return val;
+		return popupView;
 	}
 
 	private Transform GetPopupParent()
 	{
-		if ((UnityEngine.Object)parent == (UnityEngine.Object)null)
+		if (parent == null)
 		{
 			GameObject gameObject = GameObject.FindGameObjectWithTag("MainCanvas");
-			if ((UnityEngine.Object)gameObject != (UnityEngine.Object)null)
+			if (gameObject != null)
 			{
 				parent = gameObject.transform;
 			}
@@ -102,16 +102,16 @@ public class PopupCommand : ObservationSubject
 
 	public PV Create<PV>(PopupType popupType) where PV : PopupView
 	{
-		PV result = (PV)null;
+		PV result = null;
 		string name = Enum.GetName(typeof(PopupType), popupType);
-		string path = Path.Combine("prefab/popups", name);
-		GameObject original = Resources.Load<GameObject>(path);
-		GameObject gameObject = UnityEngine.Object.Instantiate(original, GetPopupParent());
-		if ((UnityEngine.Object)gameObject != (UnityEngine.Object)null)
+		string path = Path.Combine(ViewConstant.PREFAB_POPUP_FOLDER, name);
+		GameObject prefab = Resources.Load<GameObject>(path);
+		GameObject gameObject = UnityEngine.Object.Instantiate(prefab, GetPopupParent());
+		if (gameObject != null)
 		{
 			gameObject.name = name;
 			result = gameObject.GetComponent<PV>();
-			if ((UnityEngine.Object)result != (UnityEngine.Object)null)
+			if (result != null)
 			{
 				result.init();
 				popups.Push(result);

@@ -109,7 +109,7 @@ public sealed class HDRoomRoot : strange.extensions.context.impl.ContextView, Ob
     private bool currentRoomIsComplete;
 
     private HDRoomStuffView currentStuffView;
-    private int? safeStuffVariant;
+    private int? savedStuffVariant;
 
     private bool highlightStuffSelectors = true;
 
@@ -178,11 +178,11 @@ public sealed class HDRoomRoot : strange.extensions.context.impl.ContextView, Ob
 
         tutorial.OnStep((int step) =>
         {
-            levelPlayButton.SetActive(step >= 4);
+            levelPlayButton.SetActive(step >= (int)HDTutorialRoom.Step.PLAY_LEVEL);
         });
 
         clickSFX = AudioSFX.Find(SFX.Type.BUTTON_CLICKED);
-        levelRewardPanel.SelLevelReward(levelReward);
+        levelRewardPanel.SetLevelReward(levelReward);
 
         if ((int)player.LastPlayedLevelNumber < 2)
         {
@@ -268,56 +268,56 @@ public sealed class HDRoomRoot : strange.extensions.context.impl.ContextView, Ob
     {
         if (!active)
         {
-            if (currentStuffView != null && safeStuffVariant != null)
+            if (currentStuffView != null && savedStuffVariant != null)
             {
-                currentStuffView.SetVariantActive(safeStuffVariant.Value, true);
-                safeStuffVariant = null;
+                currentStuffView.SetVariantActive(savedStuffVariant.Value, true);
+                savedStuffVariant = null;
             }
             
             ValidateCurrentRoom();
         }
     }
 
-    public static string GetPath(Transform obj)
+    public static string GetPath(Transform node)
     {
 		string result = string.Empty;
-		if (obj != null)
+		if (node != null)
 		{
-			result = obj.name;
-			while (obj.parent != null)
+			result = node.name;
+			while (node.parent != null)
 			{
-                obj = obj.parent;
-				result = System.IO.Path.Combine(obj.name, result);
+                node = node.parent;
+				result = System.IO.Path.Combine(node.name, result);
 			}
 		}
 
 		return result;
    	}
 
-   	public static string BuildSiblingPath(Transform obj)
+   	public static string BuildSiblingPath(Transform node)
    	{
 		string result = string.Empty;
-		if (obj != null)
+		if (node != null)
 		{
-			int i = obj.GetSiblingIndex();
+			int i = node.GetSiblingIndex();
 			result = i.ToString("D3");
-			while (obj.parent != null)
+			while (node.parent != null)
 			{
-                obj = obj.parent;
-                string s = obj.GetSiblingIndex().ToString("D3");
+                node = node.parent;
+                string s = node.GetSiblingIndex().ToString("D3");
 				result = System.IO.Path.Combine(s, result);
 			}
 		}
 		return result;
    	}
 
-   	private string GetSiblingPath(Transform obj)
+   	private string GetSiblingPath(Transform node)
    	{
        	string result = string.Empty;
-       	if (!siblingPathByTransformMap.TryGetValue(obj, out result) || !String.IsNullOrEmpty(result))
+       	if (!siblingPathByTransformMap.TryGetValue(node, out result) || !String.IsNullOrEmpty(result))
        	{
-			result = BuildSiblingPath(obj);
-           	siblingPathByTransformMap[obj] = result;
+			result = BuildSiblingPath(node);
+           	siblingPathByTransformMap[node] = result;
        	}
         
 		return result;
@@ -335,7 +335,7 @@ public sealed class HDRoomRoot : strange.extensions.context.impl.ContextView, Ob
             currentMode = Mode.STUFF_BROWSER;
             SetPurchaseEnabled(false);
             currentStuffView = roomStuffView;
-            safeStuffVariant = roomStuffView.GetVariant();
+            savedStuffVariant = roomStuffView.GetVariant();
             stuffBrowser.Open(roomStuffView);
         }
     }
@@ -505,7 +505,7 @@ public sealed class HDRoomRoot : strange.extensions.context.impl.ContextView, Ob
     {
         if (roomStuffView != null && roomStuffView.GetPurchased())
         {
-            safeStuffVariant = null;
+            savedStuffVariant = null;
             StartCoroutine(CoroutinePlayerRoomSave());
 			tutorial.PassStep(HDTutorialRoom.Step.ACCEPT_STUFF_VARIANT);
 			statsManager.logConversion(StatsManager.StatsConversions.TUTORIAL_STEP_4);
@@ -599,10 +599,10 @@ public sealed class HDRoomRoot : strange.extensions.context.impl.ContextView, Ob
         SetMode(Mode.GENERAL);
 
         int levelNumber = (int)player.LastPlayedLevelNumber;
-        int x;
-        if (levelInput != null && int.TryParse(levelInput.text, out x) && x > 0)
+        int inputLevelNumber;
+        if (levelInput != null && int.TryParse(levelInput.text, out inputLevelNumber) && inputLevelNumber > 0)
         {
-            levelNumber = x;
+            levelNumber = inputLevelNumber;
         }
         
         tutorial.PassStep(HDTutorialRoom.Step.PLAY_LEVEL);
@@ -748,7 +748,7 @@ public sealed class HDRoomRoot : strange.extensions.context.impl.ContextView, Ob
                     Destroy(roomInstance);
                 }
 
-                roomInstance = (GameObject)Instantiate(roomPrefab, transform);
+                roomInstance = Instantiate(roomPrefab, transform);
                 if (roomInstance != null)
                 {
                     roomInstance.transform.SetAsFirstSibling();
@@ -1074,7 +1074,7 @@ public sealed class HDRoomRoot : strange.extensions.context.impl.ContextView, Ob
 				    HDPlayerRoom.Stuff playerStuff = TryGetPlayerStuff(stuff.name, playerRoom);
 					roomStuffView.Initialize(stuff, playerStuff, true);
 					totalPurchased += roomStuffView.GetPurchased() ? 1 : 0;
-					if (AssertStuff(stuff))
+					if (StuffIsAvailable(stuff))
 					{
 						roomStuffViewList.Add(roomStuffView);
 					}
@@ -1104,7 +1104,7 @@ public sealed class HDRoomRoot : strange.extensions.context.impl.ContextView, Ob
         Invalidate();
 	}
 
-	private bool AssertStuff(RoomStuff stuff)
+	private bool StuffIsAvailable(RoomStuff stuff)
 	{
 		return !tutorial.GetActive() || stuff.name == "Sofa";
 	}

@@ -471,9 +471,9 @@ public sealed class Grid{
 	{
         ElementMatches matches = null;
         if (element is IElementMatchable){
-            bool isNotNull = swapElement(element, swap);
+            bool isSwapped = swapElement(element, swap);
             matches = elementMatchesFinder.Find(element);
-            if(isNotNull) swapElement(element, swap);
+            if(isSwapped) swapElement(element, swap);
         }
         return matches;
 	}
@@ -943,18 +943,18 @@ public sealed class Grid{
             ElementActivity elementActivity = elementActivityList.Create("Matches");
             ElementActivity cellActivity = elementActivityList.Create("Matches Cause");
             CellRCList hitCellRCList = new CellRCList(10);
-            ElementList jellyChainList = new ElementList(2);
+            ElementList nonJellyChainList = new ElementList(2);
             //remove jelly chain pieces - cannot be spawned
             foreach (IElement element in matches)
 			{
-                if (!(element is ElementJellyChain)) jellyChainList.Add(element);
+                if (!(element is ElementJellyChain)) nonJellyChainList.Add(element);
                 hitCellRCList.Add(element.RC);
                 elementActivity.Add(element);
             }
 			
-			ElementList _hitList = new ElementList(10);
+			ElementList neighbourHitList = new ElementList(10);
 			
-            foreach (var element in jellyChainList)
+            foreach (var element in nonJellyChainList)
             {
                 foreach (Vector2 direction in Directions)
                 {
@@ -967,7 +967,7 @@ public sealed class Grid{
                         {
                             hitElement.SetElementActive();
                             cellActivity.Add(hitElement);
-							_hitList.Add(hitElement);
+							neighbourHitList.Add(hitElement);
                         }
                     }
                 }
@@ -978,19 +978,18 @@ public sealed class Grid{
             IElement booster = CreateBooster(matches);
             if (booster != null)
 			{
-                ElementList tmpJellyChainList = jellyChainList;
-                IElement boosterElement = tmpJellyChainList.OrderBy(e=>e.Inactivated).Last();
+                IElement boosterElement = nonJellyChainList.OrderBy(e=>e.Inactivated).Last();
                 CellHolder boosterCell = boosterElement.Holder;
                 RemoveElement(boosterElement);
                 setElement(booster, boosterCell);
                 booster.SetElementActive();
                 elementActivity.Add(booster);
                 
-                var ids = tmpJellyChainList.Select(e => e.Token);
+                var ids = nonJellyChainList.Select(e => e.Token);
                 var data = booster.toElementData();
                 viewInterface.elementTransformingStart(ids, data);
             }
-			HitActiveElements(_hitList, matches);
+			HitActiveElements(neighbourHitList, matches);
         }
     }
 	
@@ -1051,9 +1050,8 @@ public sealed class Grid{
                 //set color from available element
                 if (element is ElementBoosterSuperColor)
                 {
-                    var tmpMatches = matches;
-                    var elem = tmpMatches.Where(e => e is IElementColorable).First() as IElementColorable;
-                    ((element as ElementBoosterSuperColor)).Color = elem.Color;
+                    var colorable = matches.Where(e => e is IElementColorable).First() as IElementColorable;
+                    ((element as ElementBoosterSuperColor)).Color = colorable.Color;
                 }
             }
         }

@@ -42,8 +42,7 @@ namespace UnityEngine
 		// both ends inclusive
 		public static float Range(float min, float max)
 		{
-			float value = min + (float)Generator.NextDouble() * (max - min);
-			return value;
+			return min + (float)Generator.NextDouble() * (max - min);
 		}
 	}
 }

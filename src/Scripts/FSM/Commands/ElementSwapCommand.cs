@@ -97,22 +97,22 @@ public sealed class ElementSwapCommand : UserTurnCommand
     // Checks on swap can happen.
     private bool checkOnSwap(IElement element, IElement swapElement)
     {
-        bool isSwapVaild = false;
+        bool isSwapValid = false;
 
         // Element could be null since swap between two boosters is enable.
         if (element != null)
         {
             if (element is IBoostable)
             {
-                isSwapVaild = true;
+                isSwapValid = true;
             }
             else
             {
-                isSwapVaild = grid.HasMatches(element);
+                isSwapValid = grid.HasMatches(element);
             }
         }
 
-        return isSwapVaild;
+        return isSwapValid;
     }
 
     public void onSwapFinish(ElementSwapData swapData)

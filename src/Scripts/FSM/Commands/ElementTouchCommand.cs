@@ -82,7 +82,6 @@ public sealed class ElementTouchCommand : UserTurnCommand, ObserverInterface
     {
         bool isTouched = false;
         IElement tapElement = null;
-        IBoostable boosterActivator = null;
 
         if (player.Moves > 0
             && (tapElement = grid.getElement(touchElementToken)) != null
@@ -184,7 +183,7 @@ public sealed class ElementTouchCommand : UserTurnCommand, ObserverInterface
                 || element is ElementColorFlower
                 || element is ElementBeeHoney
                 || element is ElementJelly
-                || (element is ElementTorch && (element as ElementTorch).GetCharge() == 0))
+                || (element is ElementTorch && (element as ElementTorch).GetCharge() == ElementTorch.LIT_CHARGE))
         ;
 
         if (canActivate && boosterType == BoosterType.SUPER_COLOR)

@@ -8,7 +8,7 @@ public sealed class HDLevelRewardPanel : MonoBehaviour
 
     private LevelReward levelReward;
 
-    public void SelLevelReward(LevelReward theLevelReward)
+    public void SetLevelReward(LevelReward theLevelReward)
     {
         levelReward = theLevelReward;
         note.SetText(string.Format("Level {0}", levelReward.targetLevel));

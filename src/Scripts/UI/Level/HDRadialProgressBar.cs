@@ -32,8 +32,7 @@ public sealed class HDRadialProgressBar : MonoBehaviour
 
     public float GetAngle(float value)
     {
-        float angle = 20 + 320 * value;
-        return angle;
+        return 20 + 320 * value;
     }
 
     public void SetStarPosition(float value)

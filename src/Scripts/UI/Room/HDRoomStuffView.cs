@@ -61,20 +61,20 @@ public sealed class HDRoomStuffView : MonoBehaviour
     {
         if (priceLabel != null && priceLabel.transform != null)
         {
-            Vector2 tempVector = Vector2.zero;
+            Vector2 labelPosition = Vector2.zero;
 
             if (stuffDetailPosition != null)
             {
-                tempVector = stuffDetailPosition.transform.position;
+                labelPosition = stuffDetailPosition.transform.position;
             }
             else if (stuffSelector != null)
             {
-                tempVector = (Vector2)stuffSelector.transform.position;
-                tempVector.y += 2.3f;
+                labelPosition = stuffSelector.transform.position;
+                labelPosition.y += 2.3f;
             }
 
             priceLabel.hiPos = stuffSelector.transform.position;
-            priceLabel.transform.position = tempVector;
+            priceLabel.transform.position = labelPosition;
         }
     }
 
@@ -211,22 +211,22 @@ public sealed class HDRoomStuffView : MonoBehaviour
 
     public Tweener HighlightSelector()
     {
-        Tweener t = null;
+        Tweener tweener = null;
         if (stuffSelector != null && stuffSelector.GetActive())
         {
-            t = stuffSelector.transform.DOPunchScale(new Vector3(0.1f, 0.1f, 0.1f), 0.2f, 3, 1f).SetEase(Ease.InBack);
+            tweener = stuffSelector.transform.DOPunchScale(new Vector3(0.1f, 0.1f, 0.1f), 0.2f, 3, 1f).SetEase(Ease.InBack);
         }
-        return t;
+        return tweener;
     }
 
     public Vector3 GetSelectorPosition()
     {
-        Vector3 tempVector = Vector3.zero;
+        Vector3 selectorPosition = Vector3.zero;
         if (stuffSelector != null)
         {
-            tempVector = stuffSelector.transform.position;
+            selectorPosition = stuffSelector.transform.position;
         }
 
-        return tempVector;
+        return selectorPosition;
     }
 }

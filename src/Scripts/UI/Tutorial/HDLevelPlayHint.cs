@@ -27,7 +27,7 @@ public class HDLevelPlayHint : HDRoomAndMapTutorial
         SetEnabled(false);
     }
     
-    protected override void SetBubblePositon(Vector3 newBubblePosition)
+    protected override void SetBubblePosition(Vector3 newBubblePosition)
     {
         tutorialBubble.transform.position = Vector3.left * 3000f;
         tutorialBubble.transform.DOLocalMove(newBubblePosition, 0.5f).SetEase(Ease.OutBack);

@@ -95,7 +95,7 @@ public abstract class HDRoomAndMapTutorial : MonoBehaviour
     {
         if (currentStep >= 0 && currentStep < bubblePositions.Length)
         {
-            SetBubblePositon(bubblePositions[currentStep]);
+            SetBubblePosition(bubblePositions[currentStep]);
         }
 
         if (currentStep >= 0 && currentStep < bubbleTexts.Count)
@@ -104,7 +104,7 @@ public abstract class HDRoomAndMapTutorial : MonoBehaviour
         }
     }
 
-    protected virtual void SetBubblePositon(Vector3 newBubblePosition)
+    protected virtual void SetBubblePosition(Vector3 newBubblePosition)
     {
         tutorialBubble.transform.localPosition = newBubblePosition;
     }

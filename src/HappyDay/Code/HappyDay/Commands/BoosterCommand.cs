@@ -442,9 +442,9 @@ public class BoosterCommand : MatchGameCommand {
 	/// <param name="row">Row.</param>
 	private CellRCList GetTriRowCells(int row) {
 		CellRCList cellsList = new CellRCList(27);
-		for (var dc = -1; dc <= 1; dc++) {
-			CellRCList columnCells = GetRowCells(row + dc);
-			cellsList.AddRange(columnCells);
+		for (var dr = -1; dr <= 1; dr++) {
+			CellRCList rowCells = GetRowCells(row + dr);
+			cellsList.AddRange(rowCells);
 		}
 		return cellsList;
 	}

@@ -124,9 +124,9 @@ public sealed class BoosterCommandSuperColor : BoosterCommand
 	{
 		IElement replacement = null;
 		
-		IElementColorable element2 = element as IElementColorable;
+		IElementColorable colorableElement = element as IElementColorable;
 		
-		if (element2 != null)
+		if (colorableElement != null)
 		{
 			if (boosterType == BoosterType.STRIPE_HORIZONTAL || boosterType == BoosterType.STRIPE_VERTICAL) {
 				boosterType = elementCreator.randomStripeBoosterType();

@@ -46,7 +46,7 @@ public sealed class ElementCactusView : ElementViewAbstract
 
     void ResetView(ElementData elementData)
     {
-        if (elementData.charge==(int)0)
+        if (elementData.charge==ElementCactus.WITH_FLOWER_CHARGE)
         {
             TrackEntry trackEntry = skeletonGraphic.AnimationState.SetAnimation(0, "Flower grow", false);
             trackEntry.Complete += delegate (TrackEntry a)

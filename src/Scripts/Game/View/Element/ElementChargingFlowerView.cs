@@ -12,7 +12,7 @@ public sealed class ElementChargingFlowerView : ElementViewAbstract
     {
         base.init(elementData);
         SetCharge(elementData.charge);
-        transform.localScale = myScale2;
+        transform.localScale = flowerScale;
     }
 
     public override void onChanged(ElementData elementData)
@@ -22,7 +22,7 @@ public sealed class ElementChargingFlowerView : ElementViewAbstract
         base.onChanged(elementData);
     }
 
-    private Vector3 myScale2 = new Vector3(1.2f,1.2f,1);
+    private Vector3 flowerScale = new Vector3(1.2f,1.2f,1);
 
     void SetCharge(int newCharge)
     {

@@ -21,11 +21,11 @@ public sealed class ElementClamView : ElementViewAbstract
 
     void ResetView(ElementData elementData)
     {
-        if (elementData.charge == (int)0)
+        if (elementData.charge == 0)
         {
             Invoke("AnimateOpen", 0);
         }
-        else if (elementData.charge == (int)1 && lastCharge == (int)0)
+        else if (elementData.charge == 1 && lastCharge == 0)
         {
             if (skeletonGraphic != null)
             {

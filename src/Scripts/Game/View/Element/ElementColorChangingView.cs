@@ -29,7 +29,7 @@ public sealed class ElementColorChangingView : ElementViewAbstract
     }
 
 
-    void runPSDesrtroy()
+    void runPSDestroy()
     {
         if (psDestroyElement != null)
         {
@@ -39,7 +39,7 @@ public sealed class ElementColorChangingView : ElementViewAbstract
 
     public override void startDestroying()
     {
-        runPSDesrtroy();
+        runPSDestroy();
         Invoke("onFinishDestroying", 0.1f);
     }
 

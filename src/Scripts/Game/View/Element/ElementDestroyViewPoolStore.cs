@@ -37,9 +37,9 @@ public sealed class ElementDestroyViewPoolStore
                 {
                     pool = new QueuePool<GameObject>();
 
-                    ElementDestroyViewInstanceProvider retainElementViewInstanceProvider =
+                    ElementDestroyViewInstanceProvider instanceProvider =
                         new ElementDestroyViewInstanceProvider(prototype.gameObject, parent);
-                    pool.instanceProvider = retainElementViewInstanceProvider;
+                    pool.instanceProvider = instanceProvider;
                     pool.inflationType = PoolInflationType.INCREMENT;
                     if (capacity > 0)
                     {
@@ -68,9 +68,7 @@ internal class ElementDestroyViewInstanceProvider :  IInstanceProvider
 
     public T GetInstance<T>()
     {
-        object tmp = GetInstance(typeof(T));
-        T instance = (T)tmp;
-        return instance;
+        return (T)GetInstance(typeof(T));
     }
 
     public object GetInstance(System.Type key)

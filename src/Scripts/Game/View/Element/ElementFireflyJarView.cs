@@ -24,7 +24,7 @@ public sealed class ElementFireflyJarView : ElementViewAbstract
     public override void init(ElementData elementData)
     {
         base.init(elementData);
-        flyAmount = 3;
+        flyAmount = ElementFireflyJar.MAX_FLIES;
         IdleJar();
     }
 

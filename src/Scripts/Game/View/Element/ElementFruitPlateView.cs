@@ -36,7 +36,7 @@ public sealed class ElementFruitPlateView : ElementViewAbstract
 
         if (content != null)
         {
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < ElementFruitPlate.MAX_FRUITS; i++)
             {
                 GameObject fruit = Instantiate(fruitPrefab, content.transform);
                 if (fruit != null)

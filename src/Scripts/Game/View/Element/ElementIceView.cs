@@ -11,7 +11,7 @@ public sealed class ElementIceView : ElementRetainAbstractView
     public override void startDestroying()
     {
         GameObject prefab = Resources.Load<GameObject>(Path.Combine("prefab", "snow-destroy"));
-        GameObject snowView = Instantiate(prefab, transform.parent) as GameObject;
+        GameObject snowView = Instantiate(prefab, transform.parent);
         snowView.transform.localPosition =  transform.localPosition;
         base.startDestroying();
     }

@@ -164,11 +164,7 @@ class ResourceInstanceProvider : IInstanceProvider
 
     public T GetInstance<T>()
     {
-        object o = GetInstance(typeof(T));
-
-        T instance = (T)o;
-
-        return instance;
+        return (T)GetInstance(typeof(T));
     }
 
     public void setParent(Transform transform)

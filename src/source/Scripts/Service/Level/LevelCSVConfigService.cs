@@ -52,7 +52,7 @@ public class LevelCSVConfigService : ILevelConfigService {
     public MechanicColorChanging mechanicColorChanging {get; set;}
 
     [Inject]
-    public MechanicChargingCrystal mechanicChargingBomb {get; set;}
+    public MechanicChargingCrystal mechanicChargingCrystal {get; set;}
 
     [Inject]
     public MechanicSurpriseBox mechanicSurpriseBox {get; set;}
@@ -67,7 +67,7 @@ public class LevelCSVConfigService : ILevelConfigService {
     public MechanicKakapoFeather mechanicKakapoFeather {get; set;}
 
     [Inject]
-    public MechanicTorch mechanicTourch {get; set;}
+    public MechanicTorch mechanicTorch {get; set;}
 
     [Inject]
     public MechanicCalendar mechanicCalendar {get; set;}
@@ -251,7 +251,7 @@ public class LevelCSVConfigService : ILevelConfigService {
     }
 
     private void createHandBoosterAssets(LevelNumber levelNumber) {
-        if ((int)levelNumber >= 5) {
+        if ((int)levelNumber >= ViewConstant.BOOSTER_HUMMER_UNLOCK_LEVEL) {
             int currentCount = 0;
             player.HasBoosterAsset(BoosterType.HUMMER, out currentCount);
 
@@ -259,7 +259,7 @@ public class LevelCSVConfigService : ILevelConfigService {
             handBoosterAssets[hummerHandBoosterAsset.HandBoosterType] = hummerHandBoosterAsset;
         }
 
-        if ((int)levelNumber >= 7)
+        if ((int)levelNumber >= ViewConstant.BOOSTER_BRUSH_UNLOCK_LEVEL)
         {
             int currentCount = 0;
             player.HasBoosterAsset(BoosterType.BRUSH, out currentCount);
@@ -493,8 +493,7 @@ public class LevelCSVConfigService : ILevelConfigService {
 
     private ElementColor parseColor(string input) {
         int intVal = parseNumber(input);
-        ElementColor color = Enum.IsDefined(typeof(ElementColor),intVal) ? (ElementColor)intVal : default(ElementColor);
-        return color;
+        return Enum.IsDefined(typeof(ElementColor),intVal) ? (ElementColor)intVal : default(ElementColor);
     }
 
     private IElement createSimpleElement(ElementColor color, Grid.Cell cell) {
@@ -609,7 +608,7 @@ public class LevelCSVConfigService : ILevelConfigService {
     }
 
     private IElement createChargingCrystal(ElementColor color, Grid.Cell cell) {
-        IElement element = mechanicChargingBomb.createElement(color);
+        IElement element = mechanicChargingCrystal.createElement(color);
         setCellElement(element, cell);
         return element;
     }
@@ -689,7 +688,7 @@ public class LevelCSVConfigService : ILevelConfigService {
 
     private void SetTorch(Grid.Cell cell, string descriptor) {
         int intVal = parseNumber(descriptor) != 0 ? 0 : 1;
-        IElement element = mechanicTourch.createElement(intVal);
+        IElement element = mechanicTorch.createElement(intVal);
         setCellElement(element, cell);
     }
 
