@@ -194,7 +194,7 @@ public class DatabaseManager
                         LevelNumber lvl = (LevelNumber) int.Parse(parts[i]);
                         int score = int.Parse(parts[i + 1]);
                         int stars = int.Parse(parts[i + 2]);
-                        if (lvl == LevelNumber.LEVEL_1)
+                        if (lvl == LevelNumber.LEVEL1)
                             hasLevelOneData = true;
                         player.SetScore(lvl, score);
                         player.SetStars(lvl, stars);

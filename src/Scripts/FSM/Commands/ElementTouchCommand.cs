@@ -95,7 +95,7 @@ public sealed class ElementTouchCommand : UserTurnCommand, ObserverInterface
                 var handBooster = CreateHandBooster(handBoosterSelection.Value);
 
                 this.player.turnAttemptCount++;
-                this.levelLogService.logHeadBoosterHit(handBooster, tapElement);
+                this.levelLogService.logHandBoosterHit(handBooster, tapElement);
                 
                 handBooster.activate(tapElement, touchCell);
                 this.Execute();

@@ -107,7 +107,7 @@ public sealed class LevelLogService
         }      
     }
 
-    public void logHeadBoosterHit(IBoostable handBooster, IElement element)
+    public void logHandBoosterHit(IBoostable handBooster, IElement element)
     {
         if (handBooster != null && element != null)
         {     

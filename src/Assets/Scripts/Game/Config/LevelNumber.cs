@@ -2,8 +2,6 @@ using System.Text.RegularExpressions;
 
 public struct LevelNumber
 {
-	public const int LEVEL_1 = 1;
-	public const int Level1 = 1;
 	public const int LEVEL1 = 1;
 	public const int LEVEL2 = 2;
 	public const int LEVEL5 = 5;

@@ -86,7 +86,7 @@ public sealed class LevelCompletedView : PopupView
         levelNumber = (LevelNumber)value;
         levelText.text = "Level " + levelNumber;
 
-        if (levelNumber == LevelNumber.Level1)
+        if (levelNumber == LevelNumber.LEVEL1)
         {
             statsManager.logConversion(StatsManager.StatsConversions.FINISH_LEVEL_1);
         }
